@@ -1,0 +1,12 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+[Serializable]
+public class BlockedEnv : MonoBehaviour
+{
+    [HideInInspector]
+    public int objectDir;
+
+    public BlockedEnv() => objectDir = -1;
+}
