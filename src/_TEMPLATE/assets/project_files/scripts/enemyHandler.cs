@@ -516,9 +516,9 @@ public class EnemyHandler : MonoBehaviour
 						if (!onRamp && !enterRamp) {
 								
 								yRotAcc += deltaTime;
-								float tmpY = 2 + (Mathf.Sin (yRotAcc * 5)) * 0.5f;
+								float tmpYIdle = 2 + (Mathf.Sin (yRotAcc * 5)) * 0.5f;
 								tmpVec = objectTransform.localPosition;
-								tmpVec.y = tmpY;
+								tmpVec.y = tmpYIdle;
 								objectTransform.localPosition = tmpVec;
 						}
 						
