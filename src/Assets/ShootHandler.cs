@@ -386,7 +386,7 @@ public class ShootHandler : MonoBehaviour
 		}	
 		else if(state == LIVE)
 		{
-			if(objectTransform.position.z > maxRaceDistance)
+			if(objectTransform.position.z < maxRaceDistance)
 			{
 				fxSmogParticles.Emit(20);
 				state = DEAD;

@@ -386,6 +386,14 @@ public partial class LoopHandler : MonoBehaviour {
 		}
 	}
 	
+	private IEnumerator CheckForGamepadConnected(float waitTime) {
+		while( true ) {
+			string[] names = Input.GetJoystickNames();
+			isGamepadConnected = names.Length > 0 && !string.IsNullOrEmpty(names[0]);
+			yield return new WaitForSeconds(waitTime);
+		}
+	}
+	
 	private void PreCacheInterstitialAd() {
 		if( Application.internetReachability == NetworkReachability.NotReachable ) {
 			return;

@@ -12,7 +12,7 @@ public partial class LoopHandler : MonoBehaviour
         {
             // set score data
             if (spendCoins)
-                availableCoins += COINS_LVL_UP_COST * coinsLevel;
+                availableCoins -= COINS_LVL_UP_COST * coinsLevel;
 
             coinsLevel++;
 
@@ -36,7 +36,7 @@ public partial class LoopHandler : MonoBehaviour
         {
             // set score data
             if (spendCoins)
-                availableCoins += STARS_FREQ_UP_COST * starsLevel;
+                availableCoins -= STARS_FREQ_UP_COST * starsLevel;
 
             starsLevel++;
 
@@ -60,7 +60,7 @@ public partial class LoopHandler : MonoBehaviour
         {
             // set score data
             if (spendCoins)
-                availableCoins += MISSLE_GREEN_UP_COST * missleLevel;
+                availableCoins -= MISSLE_GREEN_UP_COST * missleLevel;
 
             missleLevel++;
 
@@ -84,7 +84,7 @@ public partial class LoopHandler : MonoBehaviour
         {
             // set score data
             if (spendCoins)
-                availableCoins += MULTIMISSLE_RED_UP_COST * multiMissleLevel;
+                availableCoins -= MULTIMISSLE_RED_UP_COST * multiMissleLevel;
 
             multiMissleLevel++;
 
@@ -109,7 +109,7 @@ public partial class LoopHandler : MonoBehaviour
         {
             // set score data
             if (spendCoins)
-                availableCoins += SEEKERMISSLE_YELLOW_UP_COST * seekerMissleLevel;
+                availableCoins -= SEEKERMISSLE_YELLOW_UP_COST * seekerMissleLevel;
 
             seekerMissleLevel++;
 
@@ -134,7 +134,7 @@ public partial class LoopHandler : MonoBehaviour
         {
             // set score data
             if (spendCoins)
-                availableCoins += SUPERMISSLE_PURPLE_UP_COST * superMissleLevel;
+                availableCoins -= SUPERMISSLE_PURPLE_UP_COST * superMissleLevel;
 
             superMissleLevel++;
 
@@ -159,7 +159,7 @@ public partial class LoopHandler : MonoBehaviour
         {
             // set score data
             if (spendCoins)
-                availableCoins += INVINCIBILITY_UP_COST * invincibilityLevel;
+                availableCoins -= INVINCIBILITY_UP_COST * invincibilityLevel;
 
             invincibilityLevel++;
 
@@ -183,7 +183,7 @@ public partial class LoopHandler : MonoBehaviour
         {
             // set score data
             if (spendCoins)
-                availableCoins += HYPERBARRIER_UP_COST * hyperBarrierLevel;
+                availableCoins -= HYPERBARRIER_UP_COST * hyperBarrierLevel;
 
             hyperBarrierLevel++;
 
@@ -207,7 +207,7 @@ public partial class LoopHandler : MonoBehaviour
         {
             // set score data
             if (spendCoins)
-                availableCoins += HIGHJUMP_UP_COST * highJumpLevel;
+                availableCoins -= HIGHJUMP_UP_COST * highJumpLevel;
 
             highJumpLevel++;
 
@@ -231,7 +231,7 @@ public partial class LoopHandler : MonoBehaviour
         {
             // set score data
             if (spendCoins)
-                availableCoins += TIMESLOW_UP_COST * timeSlowLevel;
+                availableCoins -= TIMESLOW_UP_COST * timeSlowLevel;
 
             timeSlowLevel++;
 
@@ -255,7 +255,7 @@ public partial class LoopHandler : MonoBehaviour
         {
             // set score data
             if (spendCoins)
-                availableCoins += MAGNET_UP_COST * magnetLevel;
+                availableCoins -= MAGNET_UP_COST * magnetLevel;
 
             magnetLevel++;
 
@@ -278,14 +278,14 @@ public partial class LoopHandler : MonoBehaviour
         else if (itemId == REMOVE_ADS_REQUEST)
         {
             if (spendCoins)
-                availableCoins += REMOVE_ADS_COST;
+                availableCoins -= REMOVE_ADS_COST;
 
             RemoveAds();
         }
         else if (itemId == UNLOCK_PLAYER_02_SHEENA_REQUEST)
         {
             if (spendCoins)
-                availableCoins += UNLOCK_PLAYER_02_SHEENA_COST;
+                availableCoins -= UNLOCK_PLAYER_02_SHEENA_COST;
 
             UnlockRacer(RacerHandler.SHEENA_PUNK);
         }

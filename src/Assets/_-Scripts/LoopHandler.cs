@@ -2407,6 +2407,10 @@ public partial class LoopHandler : MonoBehaviour {
 				} else if (StageHandler.stageState == StageHandler.UPDATING) {
 					ActivateUI();
 					needInGameFadeIn = true;
+					textLoading.gameObject.SetActive(false);
+					textLoading.GetComponent<Renderer>().enabled = false;
+					eInGameLoadingTransform.gameObject.SetActive(false);
+					textNewTimeRecord.gameObject.SetActive(false);
 					
 					textRaceDistance.text = string.Empty + StageHandler.maxTrackLength + "m";
 					textRacePosition.text = string.Empty + RacerHandler.TOTAL_RACERS + "/" + RacerHandler.TOTAL_RACERS;

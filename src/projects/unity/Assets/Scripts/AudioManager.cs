@@ -266,6 +266,11 @@ public class AudioManager : MonoBehaviour
 		AudioManager.uiButtonPressedSFX = (AudioClip) Resources.Load("Audio/SFX/ui_button_pressed");
 		AudioManager.voiceSelectFoxSFX = (AudioClip) Resources.Load("Audio/SFX/player_select_fox");
 		AudioManager.voiceSelectSheenaSFX = (AudioClip) Resources.Load("Audio/SFX/player_select_sheena");
+		AudioManager.uiPauseSFX = (AudioClip) Resources.Load("Audio/SFX/ui_pause");
+		AudioManager.uiShowTitleSFX = (AudioClip) Resources.Load("Audio/SFX/ui_show_title");
+		AudioManager.uiTouchToStartSFX = (AudioClip) Resources.Load("Audio/SFX/ui_touch_to_start");
+		AudioManager.uiClearDataSFX = (AudioClip) Resources.Load("Audio/SFX/ui_clear_data");
+		AudioManager.unlockFeatureSFX = (AudioClip) Resources.Load("Audio/SFX/unlock_feature");
 		AudioManager.obstacleExplodeTimer = 0f;
 		AudioManager.playerHitGuardRailTimer = 0f;
 		AudioManager.playerHitOpponentTimer = 0f;
@@ -285,6 +290,8 @@ public class AudioManager : MonoBehaviour
 			else if (StageHandler.raceCup == StageHandler.CITY_CUP)
 				AudioManager.inGameMusicClip = (AudioClip) Resources.Load("Audio/run_the_course_60_loop");
 		AudioManager.uiButtonSpPressedSFX = (AudioClip) Resources.Load("Audio/SFX/ui_button_special_pressed");
+		AudioManager.uiPauseSFX = (AudioClip) Resources.Load("Audio/SFX/ui_pause");
+		AudioManager.uiMissionCompleteSFX = (AudioClip) Resources.Load("Audio/SFX/ui_mission_complete");
 		AudioManager.bonusBasicCoinSFX = (AudioClip) Resources.Load("Audio/SFX/bonus_basic_coin");
 		AudioManager.bonusBasicStarSFX = (AudioClip) Resources.Load("Audio/SFX/bonus_basic_star");
 		AudioManager.bonusBasicBoxSFX = (AudioClip) Resources.Load("Audio/SFX/bonus_basic_box");
@@ -325,12 +332,19 @@ public class AudioManager : MonoBehaviour
 		AudioManager.menuMusicClip = null;
 		AudioManager.voiceSelectFoxSFX = null;
 		AudioManager.voiceSelectSheenaSFX = null;
+		AudioManager.uiPauseSFX = null;
+		AudioManager.uiShowTitleSFX = null;
+		AudioManager.uiTouchToStartSFX = null;
+		AudioManager.uiClearDataSFX = null;
+		AudioManager.unlockFeatureSFX = null;
 	}
 
 	public static void UnloadInGameAssets()
 	{
 		AudioManager.inGameMusicClip = null;
 		AudioManager.uiButtonSpPressedSFX = null;
+		AudioManager.uiPauseSFX = null;
+		AudioManager.uiMissionCompleteSFX = null;
 		AudioManager.bonusBasicCoinSFX = null;
 		AudioManager.bonusBasicStarSFX = null;
 		AudioManager.bonusBasicBoxSFX = null;

@@ -191,6 +191,35 @@ public partial class LoopHandler : MonoBehaviour {
 
 	private int MAX_POW_LEVEL;
 
+	public LoopHandler() {
+		MAX_POW_LEVEL = 6;
+		COINS_LVL_UP_COST = STARS_FREQ_UP_COST = MISSLE_GREEN_UP_COST = MULTIMISSLE_RED_UP_COST = SEEKERMISSLE_YELLOW_UP_COST = 1000;
+		SUPERMISSLE_PURPLE_UP_COST = INVINCIBILITY_UP_COST = HYPERBARRIER_UP_COST = HIGHJUMP_UP_COST = TIMESLOW_UP_COST = MAGNET_UP_COST = 1000;
+		REMOVE_ADS_COST = UNLOCK_PLAYER_02_SHEENA_COST = 5000;
+		PURCHASE_ID_01 = "YOUR_PURCHASE_ID_01";
+		PURCHASE_ID_02 = "YOUR_PURCHASE_ID_02";
+		PURCHASE_ID_03 = "YOUR_PURCHASE_ID_03";
+		PURCHASE_ID_04 = "YOUR_PURCHASE_ID_04";
+		PURCHASE_ID_05 = "YOUR_PURCHASE_ID_05";
+		CHARTBOOST_APP_ID_ANDROID = "YOUR_CHARTBOOST_APP_ID_ANDROID";
+		CHARTBOOST_APP_SIGN_ANDROID = "YOUR_CHARTBOOST_APP_SIGN_ANDROID";
+		ADMOB_BANNER_ID_ANDROID = "YOUR_ADMOB_BANNER_ID_ANDROID";
+		ADMOB_INTERSTITIAL_ID_ANDROID = "YOUR_ADMOB_INTERSTITIAL_ID_ANDROID";
+		starsRewardScript = new BounceEffect[3];
+		mainScreenMatrixUI = new ButtonStandardHandler[10, 10];
+		settingsScreenMatrixUI = new ButtonStandardHandler[10, 10];
+		gameHubScreenMatrixUI = new ButtonStandardHandler[10, 10];
+		shopItems01ScreenMatrixUI = new ButtonStandardHandler[10, 10];
+		shopItems02ScreenMatrixUI = new ButtonStandardHandler[10, 10];
+		shopCoinsScreenMatrixUI = new ButtonStandardHandler[10, 10];
+		playerSelectScreenMatrixUI = new ButtonStandardHandler[10, 10];
+		worldSelectScreenMatrixUI = new ButtonStandardHandler[10, 10];
+		stageSelectScreenMatrixUI = new ButtonStandardHandler[10, 10];
+		playScreenMatrixUI = new ButtonStandardHandler[10, 10];
+		pauseScreenMatrixUI = new ButtonStandardHandler[10, 10];
+		gameoverScreenMatrixUI = new ButtonStandardHandler[10, 10];
+	}
+
 	[NonSerialized]
 	private static int REMOVE_ADS_REQUEST;
 
