@@ -49,6 +49,8 @@ public static class RaceWorld
 		Transform cam = Host.Find("Camera").transform;
 		Host.Make("genPoint", cam).transform.position = cam.position + new Vector3(0, 0, -150);
 		Host.Wire(stage);
+		// the project's layer collision matrix: coins meet only the player's layer (his body and magnet)
+		for (int l = 0; l < 32; l++) if (l != StageHandler.PLAYER) Physics.IgnoreLayerCollision(l, StageHandler.BONUS_COIN);
 	}
 
 	// ElementHandler prefabs (type, layer, height the generator copies) and bonus prefabs (root toggled by the pool, BonusHandler child)
@@ -100,7 +102,7 @@ public static class RaceWorld
 		int[] ids = { RacerHandler.FOX_ROCK, RacerHandler.SHEENA_PUNK, RacerHandler.DROID_01, RacerHandler.DROID_02, RacerHandler.DROID_03, RacerHandler.DROID_04, RacerHandler.DROID_05 };
 		string[] bounds = { "b0", "b01", "b1", "b2", "b3", "b4", "b5", "b6", "b7", "b8", "b9", "b10", "b11" };
 		for (int i = 0; i < names.Length; i++) {
-			GameObject go = Make(names[i], holder, StageHandler.OPPONENT, new Vector3(1.5f, 1, 3), typeof(BoxCollider), typeof(AudioSource), typeof(EnemyHandler), typeof(RacerHandler));
+			GameObject go = Make(names[i], holder, StageHandler.OPPONENT, new Vector3(1.5f, 1, 3), typeof(BoxCollider), typeof(Rigidbody), typeof(AudioSource), typeof(EnemyHandler), typeof(RacerHandler));
 			Transform t = go.transform;
 			Parts(t);
 			Host.Make("shadowTransform", t, typeof(MeshRenderer));
@@ -132,14 +134,15 @@ public static class RaceWorld
 	}
 
 	static void Player(string name, int racerId, Transform[] missiles, Transform ragdoll) {
-		GameObject go = Make(name, holder, StageHandler.PLAYER, new Vector3(1.5f, 1, 3), typeof(BoxCollider), typeof(AudioSource), typeof(PlayerHandler), typeof(RacerHandler));
+		GameObject go = Make(name, holder, StageHandler.PLAYER, new Vector3(1.5f, 1, 3), typeof(BoxCollider), typeof(Rigidbody), typeof(AudioSource), typeof(PlayerHandler), typeof(RacerHandler));
+		go.GetComponent<BoxCollider>().isTrigger = true;
 		Transform t = go.transform;
 		Parts(t);
 		Host.Make("playerAnimator", Host.Make("playerRotationTransform", t).transform, typeof(Animator));
 		Host.Make("fxBonusParticles", t, typeof(ParticleSystem));
 		foreach (string n in new string[] { "reactorFXTransform", "playerShadowTransform", "fxHighJumpTransform", "invincibilityGO", "hyperBarrierGO" })
 			Host.Make(n, t, typeof(MeshRenderer));
-		GameObject magnet = Host.Make("magnetGO1", t, typeof(MeshRenderer), typeof(SphereCollider));
+		GameObject magnet = Make("magnetGO1", t, StageHandler.PLAYER, Vector3.zero, typeof(MeshRenderer), typeof(SphereCollider));
 		magnet.GetComponent<SphereCollider>().isTrigger = true;
 		magnet.GetComponent<SphereCollider>().radius = 8;
 		Host.Make("magnetGO2", magnet.transform, typeof(MeshRenderer));

@@ -39,6 +39,8 @@ namespace UnityEngine
 			objects.Clear();
 			coroutines.Clear();
 			pendingDestroy.Clear();
+			Physics.touching.Clear();
+			Physics.ignoredLayers.Clear();
 			errors.Clear();
 			pendingLevel = -1;
 			pendingLoad = null;
@@ -72,6 +74,7 @@ namespace UnityEngine
 			foreach (GameObject go in objects) foreach (Component c in go.components) if (c is MonoBehaviour mb) all.Add(mb);
 			foreach (MonoBehaviour mb in all) if (!mb.started && Live(mb)) { mb.started = true; Call(mb, "Start"); }
 			foreach (MonoBehaviour mb in all) if (mb.started && Live(mb)) Call(mb, "FixedUpdate");
+			Physics.Triggers();
 			foreach (MonoBehaviour mb in all) if (mb.started && Live(mb)) Call(mb, "Update");
 			foreach (MonoBehaviour mb in all) if (mb.started && Live(mb)) Call(mb, "LateUpdate");
 			foreach (Coroutine c in coroutines.ToArray())
@@ -93,6 +96,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in objects.ToArray())
 				if (go.activeInHierarchy) foreach (Component c in go.components.ToArray()) Call(c, message, arg);
+			if (message == "OnApplicationQuit") PlayerPrefs.Save(); // as Unity, which writes the prefs to disk when the application quits
 		}
 
 		static bool Live(MonoBehaviour mb) { return !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy; }

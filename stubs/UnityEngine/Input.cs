@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEngine.Input: the host sets held states; Down/Up edges come from the change since the previous Engine.Frame().
+// Stand-in for Unity's UnityEngine.Input: the host sets held states; Down/Up edges come from the change since the previous Engine.Frame();
+// an axis the host has not set answers as Unity's default input settings: "Horizontal" from the arrow keys.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -59,7 +60,11 @@ namespace UnityEngine
 		public static bool GetButton(string name) { return now.Contains("button" + name); }
 		public static bool GetButtonDown(string name) { return Down("button" + name); }
 		public static bool GetButtonUp(string name) { return Up("button" + name); }
-		public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0f; }
+		public static float GetAxis(string name)
+		{
+			if (axes.TryGetValue(name, out float v)) return v;
+			return name == "Horizontal" ? (GetKey(KeyCode.RightArrow) ? 1 : 0) - (GetKey(KeyCode.LeftArrow) ? 1 : 0) : 0f;
+		}
 		public static string[] GetJoystickNames() { return joystickNames; }
 		public static int touchCount { get { return touches.Length; } }
 		public static Touch GetTouch(int index) { return touches[index]; }

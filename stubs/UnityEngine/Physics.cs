@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine physics: colliders as axis-aligned boxes or spheres, geometric ray/sphere queries, plain Rigidbody; no simulation.
+// Stand-in for Unity's UnityEngine physics: colliders as axis-aligned boxes or spheres, geometric ray/sphere queries, trigger messages, plain Rigidbody; no simulation.
 using System;
 using System.Collections.Generic;
 
@@ -26,6 +26,15 @@ namespace UnityEngine
 			radius = -1;
 		}
 		internal static Vector3 Abs(Vector3 v) { return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z)); }
+		// the Rigidbody on this object or the nearest parent
+		internal Rigidbody attachedRigidbody
+		{
+			get
+			{
+				for (Transform t = transform; t != null; t = t.parentValue) if (t.gameObject.GetComponent(typeof(Rigidbody)) is Rigidbody r) return r;
+				return null;
+			}
+		}
 	}
 
 	public class BoxCollider : Collider
@@ -109,6 +118,57 @@ namespace UnityEngine
 
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return Sweep(origin, 0, direction, maxDistance, layerMask); }
 		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask) { return Sweep(origin, radius, direction, maxDistance, layerMask); }
+
+		internal static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		internal static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+
+		// the project's layer collision matrix: pairs of layers that raise no trigger messages
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			if (ignore) { ignoredLayers.Add((layer1, layer2)); ignoredLayers.Add((layer2, layer1)); }
+			else { ignoredLayers.Remove((layer1, layer2)); ignoredLayers.Remove((layer2, layer1)); }
+		}
+
+		// One physics step of trigger messages: live colliders overlapping, one a trigger, one with an attached Rigidbody (not the same one), layers not ignored.
+		// Exit for pairs no longer overlapping (or no longer live), Enter for new pairs, then Stay for every overlapping pair.
+		internal static void Triggers()
+		{
+			var live = new List<Collider>(Colliders(~0));
+			int n = live.Count;
+			var bodies = new Rigidbody[n];
+			var centers = new Vector3[n];
+			var halves = new Vector3[n];
+			var radii = new float[n];
+			for (int i = 0; i < n; i++)
+			{
+				bodies[i] = live[i].attachedRigidbody;
+				live[i].Shape(out centers[i], out halves[i], out radii[i]);
+				radii[i] = Math.Max(radii[i], 0);
+			}
+			var now = new HashSet<(Collider, Collider)>();
+			for (int i = 0; i < n; i++)
+				if ((object)bodies[i] != null)
+					for (int j = 0; j < n; j++)
+					{
+						if (j == i || !(live[i].isTrigger || live[j].isTrigger) || ReferenceEquals(bodies[j], bodies[i])) continue;
+						// boxes touch when their centres are within the summed half sizes on every axis; a sphere adds its radius to the distance allowed
+						Vector3 a = centers[i], b = centers[j], ha = halves[i], hb = halves[j];
+						float dx = Math.Max(Math.Abs(a.x - b.x) - ha.x - hb.x, 0), dy = Math.Max(Math.Abs(a.y - b.y) - ha.y - hb.y, 0), dz = Math.Max(Math.Abs(a.z - b.z) - ha.z - hb.z, 0), r = radii[i] + radii[j];
+						if (dx * dx + dy * dy + dz * dz <= r * r && !ignoredLayers.Contains((live[i].gameObject.layer, live[j].gameObject.layer)) && !now.Contains((live[j], live[i]))) now.Add((live[i], live[j]));
+					}
+			var before = touching;
+			touching = now;
+			foreach (var p in before) if (!Has(now, p)) Tell(p, "OnTriggerExit");
+			foreach (var p in now) if (!Has(before, p)) Tell(p, "OnTriggerEnter");
+			foreach (var p in now) Tell(p, "OnTriggerStay");
+		}
+		static bool Has(HashSet<(Collider, Collider)> s, (Collider a, Collider b) p) { return s.Contains(p) || s.Contains((p.b, p.a)); }
+		static void Tell((Collider a, Collider b) p, string message)
+		{
+			foreach ((Collider c, Collider other) in new[] { (p.a, p.b), (p.b, p.a) })
+				if (c.gameObject.activeInHierarchy) foreach (Component s in c.gameObject.components.ToArray()) Engine.Call(s, message, other);
+		}
+
 		public static bool CheckSphere(Vector3 position, float radius, int layerMask)
 		{
 			foreach (Collider col in Colliders(layerMask))
