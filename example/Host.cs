@@ -151,7 +151,9 @@ public static partial class Host
 	}
 
 	static void BuildGame() {
-		Make("Camera", null, typeof(Camera)).tag = "MainCamera";
+		GameObject world = Make("Camera", null, typeof(Camera));
+		world.tag = "MainCamera";
+		world.transform.eulerAngles = new Vector3(0, 180, 0); // looks down the track (-z), as PlayerHandler places it (PH:203)
 
 		AudioManager audio = Script<AudioManager>("AudioManager");
 		Make("ASMusic", audio.transform, typeof(AudioSource)).GetComponent<AudioSource>().loop = true;

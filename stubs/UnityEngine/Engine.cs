@@ -80,6 +80,7 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.ToArray())
 				if (!c.done && !c.waitingChild && c.steppedFrame != Time.frameCount && Time.time >= c.resumeAt) Step(c);
 			coroutines.RemoveAll(c => c.done);
+			Renderer.Cull();
 			var due = pendingDestroy.FindAll(p => p.time <= Time.time);
 			pendingDestroy.RemoveAll(p => p.time <= Time.time);
 			foreach (var p in due) DestroyNow(p.obj);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine rendering types: renderers with material instances, Material properties, TextMesh, Camera, particles, animation; nothing is drawn.
+// Stand-in for Unity's UnityEngine rendering types: renderers with material instances and visibility, Material properties, TextMesh, Camera, particles, animation; nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -29,7 +29,26 @@ namespace UnityEngine
 		internal Material[] materialsValue = new Material[0];
 		public bool enabled = true;
 		public int lightmapIndex = -1;
-		public bool isVisible { get { return false; } }
+		internal bool seen;
+		public bool isVisible { get { return seen; } }
+		// Culling as plainly as the callers need it: a renderer is seen while enabled on an active object in front of the world camera
+		// (Camera.main; the UI camera draws UI layers only) within Unity's default far plane; a change sends OnBecameVisible/Invisible
+		internal static void Cull()
+		{
+			Camera cam = Camera.main;
+			var changed = new List<Renderer>();
+			foreach (GameObject go in Engine.objects)
+				foreach (Component c in go.components)
+					if (c is Renderer r && !r.destroyed)
+					{
+						bool now = r.enabled && cam != null && go.activeInHierarchy;
+						float d = now ? Vector3.Dot(go.transform.position - cam.transform.position, cam.transform.forward) : 0;
+						now = now && d > 0 && d < 1000;
+						if (now != r.seen) { r.seen = now; changed.Add(r); }
+					}
+			foreach (Renderer r in changed)
+				if (r.gameObject.activeInHierarchy) foreach (Component s in r.gameObject.components.ToArray()) Engine.Call(s, r.seen ? "OnBecameVisible" : "OnBecameInvisible");
+		}
 		// one material instance per renderer, made on first use
 		public Material material
 		{
