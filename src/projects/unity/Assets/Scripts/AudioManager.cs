@@ -266,7 +266,6 @@ public class AudioManager : MonoBehaviour
 		AudioManager.uiButtonPressedSFX = (AudioClip) Resources.Load("Audio/SFX/ui_button_pressed");
 		AudioManager.voiceSelectFoxSFX = (AudioClip) Resources.Load("Audio/SFX/player_select_fox");
 		AudioManager.voiceSelectSheenaSFX = (AudioClip) Resources.Load("Audio/SFX/player_select_sheena");
-		AudioManager.uiPauseSFX = (AudioClip) Resources.Load("Audio/SFX/ui_pause");
 		AudioManager.uiShowTitleSFX = (AudioClip) Resources.Load("Audio/SFX/ui_show_title");
 		AudioManager.uiTouchToStartSFX = (AudioClip) Resources.Load("Audio/SFX/ui_touch_to_start");
 		AudioManager.uiClearDataSFX = (AudioClip) Resources.Load("Audio/SFX/ui_clear_data");
@@ -332,7 +331,6 @@ public class AudioManager : MonoBehaviour
 		AudioManager.menuMusicClip = null;
 		AudioManager.voiceSelectFoxSFX = null;
 		AudioManager.voiceSelectSheenaSFX = null;
-		AudioManager.uiPauseSFX = null;
 		AudioManager.uiShowTitleSFX = null;
 		AudioManager.uiTouchToStartSFX = null;
 		AudioManager.uiClearDataSFX = null;
