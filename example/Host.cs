@@ -296,7 +296,7 @@ public static partial class Host
 		Txt(s, "textStatPlayerPosition", 0, 0.09f);
 		Txt(s, "textStatTrackTime", 0, 0.03f, "", typeof(BounceEffect));
 		Sprs(s, "eStarsRewardRenderer", 3, -0.1f, -0.05f, 0.1f, typeof(BounceEffect));
-		for (int i = 1; i <= 3; i++) Txt(s, "textCoinsReward0" + i, 0.35f, 0.1f - 0.06f * i, "Coins reward");
+		for (int i = 1; i <= 3; i++) Txt(s, "textCoinsReward0" + i, 0.35f, 0.1f - 0.06f * i, "+" + StageHandler.COINS_REWARD + " Coins");
 		Transform c = Node(s, "Collected", 0, -0.15f).transform;
 		Spr(c, "Img_Frame", 0, 0);
 		Spr(c, "Img_Coin", -0.15f, 0);
