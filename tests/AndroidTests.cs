@@ -4,8 +4,6 @@ using Xunit;
 
 public class AndroidTests : GameTest
 {
-	static void To(int state) { Until(() => LoopHandler.loopMainState == state && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE); }
-
 	static void Alert(string title, params string[] buttons) {
 		Assert.Equal(title, EtceteraAndroid.alertTitle);
 		Assert.Equal(buttons, EtceteraAndroid.alertButtons);

@@ -33,7 +33,7 @@ public abstract class GameTest : IDisposable
 		LoopHandler.loopMainState = LoopHandler.MAIN_STATE;
 		LoopHandler.loopSubState = LoopHandler.ENTER_STATE;
 		LoopHandler.loopPrevState = LoopHandler.SPLASH_STATE;
-		Until(() => LoopHandler.loopSubState == LoopHandler.UPDATE_STATE);
+		To(LoopHandler.MAIN_STATE);
 		Wait(1);
 	}
 
@@ -44,6 +44,10 @@ public abstract class GameTest : IDisposable
 			Engine.Frame();
 		}
 	}
+
+	// The screen of that state is up (its ENTER work done)
+	protected static bool In(int state) { return LoopHandler.loopMainState == state && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE; }
+	protected static void To(int state) { Until(() => In(state)); }
 
 	// A click on a button once its screen has settled
 	protected static void Click(string name) {

@@ -8,7 +8,7 @@ public class MenuTests : GameTest
 	// Clicks a button and waits until the screen it leads to is up
 	void Go(string button, int state) {
 		Click(button);
-		Until(() => LoopHandler.loopMainState == state && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE);
+		To(state);
 		Wait(0.5f);
 	}
 
@@ -233,7 +233,7 @@ public class MenuTests : GameTest
 		Host.Key(KeyCode.RightArrow);
 		Assert.Equal("buttonSettingsRenderer", Host.Find("selectorUITransform").transform.parent.name);
 		Host.Button("HID-ButtonA");
-		Until(() => LoopHandler.loopMainState == LoopHandler.SETTINGS_STATE && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE);
+		To(LoopHandler.SETTINGS_STATE);
 		Wait(1);
 		Assert.True(Shown("selectorUITransform"));
 		Assert.Equal("buttonBack01Renderer", Host.Find("selectorUITransform").transform.parent.name);

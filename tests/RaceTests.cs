@@ -14,10 +14,9 @@ public class RaceTests : GameTest
 	}
 
 	static void ToGo() { Until(() => StageHandler.raceCondition == StageHandler.RACE_START); }
-	static bool In(int state) { return LoopHandler.loopMainState == state && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE; }
 	// a screen (results, pause) once its buttons take clicks
 	static void Settled(int state) {
-		Until(() => In(state));
+		To(state);
 		Wait(1);
 	}
 	static Transform Player { get { return StageHandler.playerObjectTransform; } }

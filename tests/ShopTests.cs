@@ -3,8 +3,6 @@ using Xunit;
 
 public class ShopTests : GameTest
 {
-	static void To(int state) { Until(() => LoopHandler.loopMainState == state && LoopHandler.loopSubState == LoopHandler.UPDATE_STATE); }
-
 	// Job 13 (issue 3): an upgrade costs its price and raises its level, which is saved; too few coins buy nothing; Back returns to the hub
 	[Fact]
 	public void BuyingAnUpgradeTakesItsPriceAndRaisesItsSavedLevelTooFewCoinsBuyNothingAndBackReturnsToTheHub() {
