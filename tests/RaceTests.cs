@@ -99,7 +99,7 @@ public class RaceTests : GameTest
 		// restart: coins and best time come back; the next track stays locked
 		ToMain();
 		Click("buttonStartRenderer");
-		Until(() => In(LoopHandler.GAME_HUB_STATE));
+		To(LoopHandler.GAME_HUB_STATE);
 		Assert.Equal("" + earned, Text("textCoinsAvailable01"));
 		foreach (string b in new[] { "buttonRaceRenderer", "buttonNext01Renderer", "buttonNext02Renderer", "buttonStage02SelectRenderer" }) Click(b);
 		Wait(0.5f);
@@ -133,7 +133,7 @@ public class RaceTests : GameTest
 		string best = Text("textStatTrackTime");
 
 		Click("Button_Shop_02");
-		Until(() => In(LoopHandler.SHOP_ITEMS_STATE));
+		To(LoopHandler.SHOP_ITEMS_STATE);
 		Click("buttonBack06Renderer");
 		Settled(LoopHandler.GAMEOVER_STATE);
 		Assert.Equal("1st", Text("textStatPlayerPosition"));
@@ -180,7 +180,7 @@ public class RaceTests : GameTest
 		Assert.True(Shown("Text_Stat_Coins_Count") && Shown("buttonRetryRenderer"));
 
 		Click("buttonMenu02Renderer");
-		Until(() => In(LoopHandler.MAIN_STATE));
+		To(LoopHandler.MAIN_STATE);
 		Assert.Equal(StageHandler.NONE, StageHandler.stageState);
 		Assert.True(Shown("buttonStartRenderer"));
 		Assert.Null(StageHandler.playerObjectTransform);
@@ -222,7 +222,7 @@ public class RaceTests : GameTest
 		Settled(LoopHandler.PAUSE_STATE);
 
 		Click("buttonMenu01Renderer");
-		Until(() => In(LoopHandler.MAIN_STATE));
+		To(LoopHandler.MAIN_STATE);
 		Assert.Equal(StageHandler.NONE, StageHandler.stageState);
 		Assert.True(Shown("buttonStartRenderer"));
 		NoErrors();
@@ -309,7 +309,7 @@ public class RaceTests : GameTest
 		Wait(0.5f);
 		Assert.False(Shown("buttonHowToOffRenderer"));
 		Click("buttonBack01Renderer");
-		Until(() => In(LoopHandler.MAIN_STATE));
+		To(LoopHandler.MAIN_STATE);
 		RaceTrackOne();
 		Until(() => Shown("textHowTo"));
 		Assert.Equal("Touch and hold to speed up!", Text("textHowTo"));
