@@ -315,4 +315,35 @@ public class RaceTests : GameTest
 		Assert.Equal("Touch and hold to speed up!", Text("textHowTo"));
 		NoErrors();
 	}
+
+	[Fact]
+	public void AnOpponentThatHitsARampFromTheSideKeepsToItsLaneAlongsideAndChangesLaneAgainPastIt() {
+		ToMainWithoutTips();
+		RaceTrackOne();
+		ToGo();
+		Wait(2);
+		// behind the racer the track is clear: the test takes an opponent there and puts elements of the generator's pools in its way
+		Transform track = Host.Find("elementsGenerator").transform;
+		Func<int, Vector3, ElementHandler> put = (type, at) => {
+			ElementHandler el = Array.Find(track.GetComponentsInChildren<ElementHandler>(true), x => x.type == type && x.isFree);
+			el.InitElement(at);
+			return el;
+		};
+		EnemyHandler e = Player.parent.GetComponentsInChildren<EnemyHandler>(false)[0];
+		Transform t = e.transform;
+		t.position = new Vector3(0, t.position.y, Player.position.z + 80);
+		Vector3 p = t.position;
+		// rocks ahead and ahead-right turn it left, into the side of a row of ramps beside it
+		put(ElementHandler.TYPE_OBSTACLE_ROCK02, new Vector3(0, 2, p.z - 14));
+		put(ElementHandler.TYPE_OBSTACLE_ROCK02, new Vector3(2.5f, 2, p.z - 14));
+		float rampsEnd = 0;
+		for (int i = 0; i < 4; i++) rampsEnd = put(ElementHandler.TYPE_RAMP, new Vector3(-3.5f, 2, p.z - 3.5f - 9 * i)).transform.position.z - 4.5f;
+		Until(() => t.position.z < rampsEnd, 5);
+		Assert.Equal(-1.1f, t.position.x, 2);
+
+		// past the ramps a rock ahead turns it again
+		put(ElementHandler.TYPE_OBSTACLE_ROCK02, new Vector3(t.position.x, 2, t.position.z - 14));
+		Until(() => Math.Abs(t.position.x + 1.1f) > 0.5f, 2);
+		NoErrors();
+	}
 }

@@ -9,6 +9,8 @@ public class GameUtility : MonoBehaviour
 		var rad1 = 57.29578f;
 		
     	var angle = rad1 * (Mathf.Atan2(vecN2.y, vecN2.x) - Mathf.Atan2(vecN1.y, vecN1.x));
+    	if (angle > 180) angle -= 360;
+    	else if (angle < -180) angle += 360;
     	if (Mathf.Abs(angle) > 0.001f) return angle;
     	return 0;
 	}

@@ -687,6 +687,8 @@ public class EnemyHandler : MonoBehaviour
 								if (onCollision) {
 										subState = GO_FORWARD;
 										lateralAcc = 0;
+										if (objectTransform.position.z < maxZRamp)
+												onCollision = false;
 								} else {
 										//CHANGE LANE LOGIC
 										if (!(b5Script.isFree) && subState == GO_FORWARD) {
