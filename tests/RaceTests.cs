@@ -20,6 +20,12 @@ public class RaceTests : GameTest
 		Wait(1);
 	}
 	static Transform Player { get { return StageHandler.playerObjectTransform; } }
+	// the generator's next free element of that type, put at a place of the test's choosing
+	static ElementHandler Put(int type, Vector3 at) {
+		ElementHandler el = Array.Find(Host.Find("elementsGenerator").transform.GetComponentsInChildren<ElementHandler>(true), e => e.type == type && e.isFree);
+		el.InitElement(at);
+		return el;
+	}
 	static int Meters(string hud) { return int.Parse(hud.TrimEnd('m')); }
 
 	// Tips pause the race; tests not about them turn them off as Settings would
@@ -171,9 +177,7 @@ public class RaceTests : GameTest
 		Wait(1);
 		Input.SetKey(KeyCode.LeftArrow, false);
 		// big faces come at random: the test puts the generator's next free one just ahead in the racer's outer lane
-		Transform track = Host.Find("elementsGenerator").transform;
-		ElementHandler face = Array.Find(track.GetComponentsInChildren<ElementHandler>(true), e => e.type == ElementHandler.TYPE_BIGFACE && e.isFree);
-		face.InitElement(Player.position + new Vector3(0, 0, -5));
+		Put(ElementHandler.TYPE_BIGFACE, Player.position + new Vector3(0, 0, -5));
 		Settled(LoopHandler.GAMEOVER_STATE);
 		Assert.Equal("Out of Race!", Text("textGameOver"));
 		Assert.False(Shown("textStatPlayerPosition") || Shown("textStatTrackTime") || Shown("buttonNextStageRenderer"));
@@ -323,26 +327,19 @@ public class RaceTests : GameTest
 		ToGo();
 		Wait(2);
 		// behind the racer the track is clear: the test takes an opponent there and puts elements of the generator's pools in its way
-		Transform track = Host.Find("elementsGenerator").transform;
-		Func<int, Vector3, ElementHandler> put = (type, at) => {
-			ElementHandler el = Array.Find(track.GetComponentsInChildren<ElementHandler>(true), x => x.type == type && x.isFree);
-			el.InitElement(at);
-			return el;
-		};
-		EnemyHandler e = Player.parent.GetComponentsInChildren<EnemyHandler>(false)[0];
-		Transform t = e.transform;
+		Transform t = Player.parent.GetComponentsInChildren<EnemyHandler>(false)[0].transform;
 		t.position = new Vector3(0, t.position.y, Player.position.z + 80);
 		Vector3 p = t.position;
 		// rocks ahead and ahead-right turn it left, into the side of a row of ramps beside it
-		put(ElementHandler.TYPE_OBSTACLE_ROCK02, new Vector3(0, 2, p.z - 14));
-		put(ElementHandler.TYPE_OBSTACLE_ROCK02, new Vector3(2.5f, 2, p.z - 14));
+		Put(ElementHandler.TYPE_OBSTACLE_ROCK02, new Vector3(0, 2, p.z - 14));
+		Put(ElementHandler.TYPE_OBSTACLE_ROCK02, new Vector3(2.5f, 2, p.z - 14));
 		float rampsEnd = 0;
-		for (int i = 0; i < 4; i++) rampsEnd = put(ElementHandler.TYPE_RAMP, new Vector3(-3.5f, 2, p.z - 3.5f - 9 * i)).transform.position.z - 4.5f;
+		for (int i = 0; i < 4; i++) rampsEnd = Put(ElementHandler.TYPE_RAMP, new Vector3(-3.5f, 2, p.z - 3.5f - 9 * i)).transform.position.z - 4.5f;
 		Until(() => t.position.z < rampsEnd, 5);
 		Assert.Equal(-1.1f, t.position.x, 2);
 
 		// past the ramps a rock ahead turns it again
-		put(ElementHandler.TYPE_OBSTACLE_ROCK02, new Vector3(t.position.x, 2, t.position.z - 14));
+		Put(ElementHandler.TYPE_OBSTACLE_ROCK02, new Vector3(t.position.x, 2, t.position.z - 14));
 		Until(() => Math.Abs(t.position.x + 1.1f) > 0.5f, 2);
 		NoErrors();
 	}
