@@ -1232,12 +1232,12 @@ public partial class LoopHandler : MonoBehaviour {
 						buttonRemoveAdsScript.Init(ButtonStandardHandler.COLOR_CHANGE, AudioManager.UI_BUTTON_PRESSED);
 				
 						if (devicePlatform == PLATFORM_ANDROID){
-							string txt03 = string.Empty + REMOVE_ADS_COST;
+							string removeAdsCostText = string.Empty + REMOVE_ADS_COST;
 
 							if (availableCoins >= REMOVE_ADS_COST)
-								EtceteraAndroid.showAlert("Remove All Ads!", "You can now remove all Ads from the game for " + txt03 + " coins", "Remove Now!", "Cancel");
+								EtceteraAndroid.showAlert("Remove All Ads!", "You can now remove all Ads from the game for " + removeAdsCostText + " coins", "Remove Now!", "Cancel");
 							else
-								EtceteraAndroid.showAlert("Remove All Ads?", "Earn " + txt03 + " coins to remove all Ads from the game.", "Ok");
+								EtceteraAndroid.showAlert("Remove All Ads?", "Earn " + removeAdsCostText + " coins to remove all Ads from the game.", "Ok");
 						} else if (devicePlatform == PLATFORM_IOS) {
 						} else if (devicePlatform == PLATFORM_WINDOWS) {
 						} else if (devicePlatform == PLATFORM_EDITOR) {
@@ -2209,26 +2209,26 @@ public partial class LoopHandler : MonoBehaviour {
 				} else if (touchButtonShopExtender && shopItemsScreenTransitionScript.state == ScreenTransition.NONE){
 					buttonShopExtenderScript.Init(ButtonStandardHandler.COLOR_CHANGE, AudioManager.UI_BUTTON_PRESSED);
 
-					Transform tmpParOut1 = buttonItemPurchase01Renderer.GetComponent<Transform>().parent;
-					Transform tmpParOut2 = buttonItemPurchase07Renderer.GetComponent<Transform>().parent;
+					Transform shopPage01 = buttonItemPurchase01Renderer.GetComponent<Transform>().parent;
+					Transform shopPage02 = buttonItemPurchase07Renderer.GetComponent<Transform>().parent;
 					Transform tmpTextOut = textShopExtender.GetComponent<Transform>();
 
-					if (tmpParOut1.gameObject.activeSelf){
+					if (shopPage01.gameObject.activeSelf){
 						buttonShopExtenderScript.GetComponent<Transform>().localEulerAngles = new Vector3(0, 0, -270);
 						tmpTextOut.localEulerAngles = new Vector3(0, 0, -90);
 						tmpTextOut.localPosition = new Vector3(-0.09f, 0, 0);
 						textShopExtender.text = "Page 01";
 
-						tmpParOut1.gameObject.SetActive(false);
-						tmpParOut2.gameObject.SetActive(true);
+						shopPage01.gameObject.SetActive(false);
+						shopPage02.gameObject.SetActive(true);
 					} else {
 						buttonShopExtenderScript.GetComponent<Transform>().localEulerAngles = new Vector3(0, 0, 270);
 						tmpTextOut.localEulerAngles = new Vector3(0, 0, 90);
 						tmpTextOut.localPosition = new Vector3(-0.08f, 0, 0);
 						textShopExtender.text = "Page 02";
 
-						tmpParOut1.gameObject.SetActive(true);
-						tmpParOut2.gameObject.SetActive(false);
+						shopPage01.gameObject.SetActive(true);
+						shopPage02.gameObject.SetActive(false);
 					}
 				}
 			} else if (loopSubState == EXIT_STATE){
@@ -2825,22 +2825,22 @@ public partial class LoopHandler : MonoBehaviour {
 						StartCoroutine(ShowBannerAd(true, 0));
 				}
 				
-				Transform tmpParOut1;
-				Transform tmpParOut2;
-				Transform tmpParOut3;
-				tmpParOut1 = shopItemsScreenTransitionScript.GetComponent<Transform>();
-				tmpParOut2 = shopCoinsScreenTransitionScript.GetComponent<Transform>();
-				tmpParOut3 = mainScreenTransitionScript.GetComponent<Transform>();
+				Transform shopItemsScreen;
+				Transform shopCoinsScreen;
+				Transform mainScreen;
+				shopItemsScreen = shopItemsScreenTransitionScript.GetComponent<Transform>();
+				shopCoinsScreen = shopCoinsScreenTransitionScript.GetComponent<Transform>();
+				mainScreen = mainScreenTransitionScript.GetComponent<Transform>();
 				
-				tmpParOut1.parent = tmpParOut3.parent.parent;
-				tmpParOut1.position = tmpParOut3.position;
-				tmpParOut1.rotation = tmpParOut3.rotation;
-				tmpParOut1.localScale = tmpParOut3.localScale;
+				shopItemsScreen.parent = mainScreen.parent.parent;
+				shopItemsScreen.position = mainScreen.position;
+				shopItemsScreen.rotation = mainScreen.rotation;
+				shopItemsScreen.localScale = mainScreen.localScale;
 				
-				tmpParOut2.parent = tmpParOut3.parent.parent;
-				tmpParOut2.position = tmpParOut3.position;
-				tmpParOut2.rotation = tmpParOut3.rotation;
-				tmpParOut2.localScale = tmpParOut3.localScale;
+				shopCoinsScreen.parent = mainScreen.parent.parent;
+				shopCoinsScreen.position = mainScreen.position;
+				shopCoinsScreen.rotation = mainScreen.rotation;
+				shopCoinsScreen.localScale = mainScreen.localScale;
 				
 				if (StageHandler.raceCup == StageHandler.BEACH_CUP)
 					textStatCupName.text = "Beach";
@@ -3106,21 +3106,21 @@ public partial class LoopHandler : MonoBehaviour {
 
 						isInGameShopping = true;
 
-						Transform tmpParEnt = gameoverScreenTransitionScript.GetComponent<Transform>();
-						Transform tmpParOut1;
-						Transform tmpParOut2;
-						tmpParOut1 = shopItemsScreenTransitionScript.GetComponent<Transform>();
-						tmpParOut2 = shopCoinsScreenTransitionScript.GetComponent<Transform>();
+						Transform gameoverScreen = gameoverScreenTransitionScript.GetComponent<Transform>();
+						Transform shopItemsScreen;
+						Transform shopCoinsScreen;
+						shopItemsScreen = shopItemsScreenTransitionScript.GetComponent<Transform>();
+						shopCoinsScreen = shopCoinsScreenTransitionScript.GetComponent<Transform>();
 
-						tmpParOut1.parent = tmpParEnt.parent.parent;
-						tmpParOut1.position = tmpParEnt.position;
-						tmpParOut1.rotation = tmpParEnt.rotation;
-						tmpParOut1.localScale = tmpParEnt.localScale;
+						shopItemsScreen.parent = gameoverScreen.parent.parent;
+						shopItemsScreen.position = gameoverScreen.position;
+						shopItemsScreen.rotation = gameoverScreen.rotation;
+						shopItemsScreen.localScale = gameoverScreen.localScale;
 						
-						tmpParOut2.parent = tmpParEnt.parent.parent;
-						tmpParOut2.position = tmpParEnt.position;
-						tmpParOut2.rotation = tmpParEnt.rotation;
-						tmpParOut2.localScale = tmpParEnt.localScale;
+						shopCoinsScreen.parent = gameoverScreen.parent.parent;
+						shopCoinsScreen.position = gameoverScreen.position;
+						shopCoinsScreen.rotation = gameoverScreen.rotation;
+						shopCoinsScreen.localScale = gameoverScreen.localScale;
 
 						if (!adsRemoved) StartCoroutine(ShowBannerAd(false, 0));
 
