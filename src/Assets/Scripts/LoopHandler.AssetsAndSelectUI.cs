@@ -22,7 +22,6 @@ public partial class LoopHandler : MonoBehaviour
 
     public virtual void OnApplicationQuit()
     {
-        var self_ = this;
         if (devicePlatform == PLATFORM_ANDROID)
         {
         }
@@ -33,8 +32,8 @@ public partial class LoopHandler : MonoBehaviour
         {
         }
 
-        self_.UnloadMenuAssets();
-        self_.UnloadInGameAssets();
+        UnloadMenuAssets();
+        UnloadInGameAssets();
     }
 
     private void UnloadUnusedGameAssets()
@@ -245,7 +244,7 @@ public partial class LoopHandler : MonoBehaviour
         gameoverScreenMatrixUI[0, 4] = buttonMenu02Script;
         gameoverScreenMatrixUI[1, 4] = buttonRetryScript;
 
-        if (StageHandler.stageId >= 0 && StageHandler.stageId < 27 &&
+        if (StageHandler.stageId >= 0 && StageHandler.stageId < StageHandler.STAGE_ID_27 &&
             stagesStatus[StageHandler.stageId] >= 0) gameoverScreenMatrixUI[2, 4] = buttonNextStageScript;
         else gameoverScreenMatrixUI[2, 4] = null;
         gameoverScreenMatrixUI[0, 3] = buttonShop02Script;
@@ -324,99 +323,99 @@ public partial class LoopHandler : MonoBehaviour
             }
         }
 
-        textWorldStarCount.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, totalStars), "/27");
+        textWorldStarCount.text = string.Empty + totalStars + "/27";
     }
 
     //***** STAGE UI **************************************************
     private void UpdateStageUI()
     {
         var i = 0;
-        SpriteRenderer bsr = null;
-        SpriteRenderer[] bsr2 = null;
+        SpriteRenderer stageButtonRenderer = null;
+        SpriteRenderer[] stageStarsRenderers = null;
         if (StageHandler.raceCup == StageHandler.BEACH_CUP)
         {
             for (i = 0; i < 9; i++)
             {
                 if (i == 0)
                 {
-                    bsr = buttonStage01SelectRenderer;
-                    bsr2 = buttonStage01StarsRenderer;
+                    stageButtonRenderer = buttonStage01SelectRenderer;
+                    stageStarsRenderers = buttonStage01StarsRenderer;
                 }
                 else if (i == 1)
                 {
-                    bsr = buttonStage02SelectRenderer;
-                    bsr2 = buttonStage02StarsRenderer;
+                    stageButtonRenderer = buttonStage02SelectRenderer;
+                    stageStarsRenderers = buttonStage02StarsRenderer;
                 }
                 else if (i == 2)
                 {
-                    bsr = buttonStage03SelectRenderer;
-                    bsr2 = buttonStage03StarsRenderer;
+                    stageButtonRenderer = buttonStage03SelectRenderer;
+                    stageStarsRenderers = buttonStage03StarsRenderer;
                 }
                 else if (i == 3)
                 {
-                    bsr = buttonStage04SelectRenderer;
-                    bsr2 = buttonStage04StarsRenderer;
+                    stageButtonRenderer = buttonStage04SelectRenderer;
+                    stageStarsRenderers = buttonStage04StarsRenderer;
                 }
                 else if (i == 4)
                 {
-                    bsr = buttonStage05SelectRenderer;
-                    bsr2 = buttonStage05StarsRenderer;
+                    stageButtonRenderer = buttonStage05SelectRenderer;
+                    stageStarsRenderers = buttonStage05StarsRenderer;
                 }
                 else if (i == 5)
                 {
-                    bsr = buttonStage06SelectRenderer;
-                    bsr2 = buttonStage06StarsRenderer;
+                    stageButtonRenderer = buttonStage06SelectRenderer;
+                    stageStarsRenderers = buttonStage06StarsRenderer;
                 }
                 else if (i == 6)
                 {
-                    bsr = buttonStage07SelectRenderer;
-                    bsr2 = buttonStage07StarsRenderer;
+                    stageButtonRenderer = buttonStage07SelectRenderer;
+                    stageStarsRenderers = buttonStage07StarsRenderer;
                 }
                 else if (i == 7)
                 {
-                    bsr = buttonStage08SelectRenderer;
-                    bsr2 = buttonStage08StarsRenderer;
+                    stageButtonRenderer = buttonStage08SelectRenderer;
+                    stageStarsRenderers = buttonStage08StarsRenderer;
                 }
                 else if (i == 8)
                 {
-                    bsr = buttonStage09SelectRenderer;
-                    bsr2 = buttonStage09StarsRenderer;
+                    stageButtonRenderer = buttonStage09SelectRenderer;
+                    stageStarsRenderers = buttonStage09StarsRenderer;
                 }
 
                 if (stagesStatus[i] == -1)
                 {
-                    bsr.sprite = stageButtonLockedSprite;
-                    bsr2[0].color = new Color(0.3f, 0.3f, 0.3f);
-                    bsr2[1].color = new Color(0.3f, 0.3f, 0.3f);
-                    bsr2[2].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageButtonRenderer.sprite = stageButtonLockedSprite;
+                    stageStarsRenderers[0].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageStarsRenderers[1].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageStarsRenderers[2].color = new Color(0.3f, 0.3f, 0.3f);
                 }
                 else if (stagesStatus[i] == 0)
                 {
-                    bsr.sprite = stageButtonUnlockedSprite;
-                    bsr2[0].color = new Color(0.3f, 0.3f, 0.3f);
-                    bsr2[1].color = new Color(0.3f, 0.3f, 0.3f);
-                    bsr2[2].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageButtonRenderer.sprite = stageButtonUnlockedSprite;
+                    stageStarsRenderers[0].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageStarsRenderers[1].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageStarsRenderers[2].color = new Color(0.3f, 0.3f, 0.3f);
                 }
                 else if (stagesStatus[i] == 1)
                 {
-                    bsr.sprite = stageButtonUnlockedSprite;
-                    bsr2[0].color = Color.white;
-                    bsr2[1].color = new Color(0.3f, 0.3f, 0.3f);
-                    bsr2[2].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageButtonRenderer.sprite = stageButtonUnlockedSprite;
+                    stageStarsRenderers[0].color = Color.white;
+                    stageStarsRenderers[1].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageStarsRenderers[2].color = new Color(0.3f, 0.3f, 0.3f);
                 }
                 else if (stagesStatus[i] == 2)
                 {
-                    bsr.sprite = stageButtonUnlockedSprite;
-                    bsr2[0].color = Color.white;
-                    bsr2[1].color = Color.white;
-                    bsr2[2].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageButtonRenderer.sprite = stageButtonUnlockedSprite;
+                    stageStarsRenderers[0].color = Color.white;
+                    stageStarsRenderers[1].color = Color.white;
+                    stageStarsRenderers[2].color = new Color(0.3f, 0.3f, 0.3f);
                 }
                 else if (stagesStatus[i] == 3)
                 {
-                    bsr.sprite = stageButtonUnlockedSprite;
-                    bsr2[0].color = Color.white;
-                    bsr2[1].color = Color.white;
-                    bsr2[2].color = Color.white;
+                    stageButtonRenderer.sprite = stageButtonUnlockedSprite;
+                    stageStarsRenderers[0].color = Color.white;
+                    stageStarsRenderers[1].color = Color.white;
+                    stageStarsRenderers[2].color = Color.white;
                 }
             }
         }
@@ -426,84 +425,84 @@ public partial class LoopHandler : MonoBehaviour
             {
                 if (i == 9)
                 {
-                    bsr = buttonStage01SelectRenderer;
-                    bsr2 = buttonStage01StarsRenderer;
+                    stageButtonRenderer = buttonStage01SelectRenderer;
+                    stageStarsRenderers = buttonStage01StarsRenderer;
                 }
                 else if (i == 10)
                 {
-                    bsr = buttonStage02SelectRenderer;
-                    bsr2 = buttonStage02StarsRenderer;
+                    stageButtonRenderer = buttonStage02SelectRenderer;
+                    stageStarsRenderers = buttonStage02StarsRenderer;
                 }
                 else if (i == 11)
                 {
-                    bsr = buttonStage03SelectRenderer;
-                    bsr2 = buttonStage03StarsRenderer;
+                    stageButtonRenderer = buttonStage03SelectRenderer;
+                    stageStarsRenderers = buttonStage03StarsRenderer;
                 }
                 else if (i == 12)
                 {
-                    bsr = buttonStage04SelectRenderer;
-                    bsr2 = buttonStage04StarsRenderer;
+                    stageButtonRenderer = buttonStage04SelectRenderer;
+                    stageStarsRenderers = buttonStage04StarsRenderer;
                 }
                 else if (i == 13)
                 {
-                    bsr = buttonStage05SelectRenderer;
-                    bsr2 = buttonStage05StarsRenderer;
+                    stageButtonRenderer = buttonStage05SelectRenderer;
+                    stageStarsRenderers = buttonStage05StarsRenderer;
                 }
                 else if (i == 14)
                 {
-                    bsr = buttonStage06SelectRenderer;
-                    bsr2 = buttonStage06StarsRenderer;
+                    stageButtonRenderer = buttonStage06SelectRenderer;
+                    stageStarsRenderers = buttonStage06StarsRenderer;
                 }
                 else if (i == 15)
                 {
-                    bsr = buttonStage07SelectRenderer;
-                    bsr2 = buttonStage07StarsRenderer;
+                    stageButtonRenderer = buttonStage07SelectRenderer;
+                    stageStarsRenderers = buttonStage07StarsRenderer;
                 }
                 else if (i == 16)
                 {
-                    bsr = buttonStage08SelectRenderer;
-                    bsr2 = buttonStage08StarsRenderer;
+                    stageButtonRenderer = buttonStage08SelectRenderer;
+                    stageStarsRenderers = buttonStage08StarsRenderer;
                 }
                 else if (i == 17)
                 {
-                    bsr = buttonStage09SelectRenderer;
-                    bsr2 = buttonStage09StarsRenderer;
+                    stageButtonRenderer = buttonStage09SelectRenderer;
+                    stageStarsRenderers = buttonStage09StarsRenderer;
                 }
 
                 if (stagesStatus[i] == -1)
                 {
-                    bsr.sprite = stageButtonLockedSprite;
-                    bsr2[0].color = new Color(0.3f, 0.3f, 0.3f);
-                    bsr2[1].color = new Color(0.3f, 0.3f, 0.3f);
-                    bsr2[2].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageButtonRenderer.sprite = stageButtonLockedSprite;
+                    stageStarsRenderers[0].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageStarsRenderers[1].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageStarsRenderers[2].color = new Color(0.3f, 0.3f, 0.3f);
                 }
                 else if (stagesStatus[i] == 0)
                 {
-                    bsr.sprite = stageButtonUnlockedSprite;
-                    bsr2[0].color = new Color(0.3f, 0.3f, 0.3f);
-                    bsr2[1].color = new Color(0.3f, 0.3f, 0.3f);
-                    bsr2[2].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageButtonRenderer.sprite = stageButtonUnlockedSprite;
+                    stageStarsRenderers[0].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageStarsRenderers[1].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageStarsRenderers[2].color = new Color(0.3f, 0.3f, 0.3f);
                 }
                 else if (stagesStatus[i] == 1)
                 {
-                    bsr.sprite = stageButtonUnlockedSprite;
-                    bsr2[0].color = Color.white;
-                    bsr2[1].color = new Color(0.3f, 0.3f, 0.3f);
-                    bsr2[2].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageButtonRenderer.sprite = stageButtonUnlockedSprite;
+                    stageStarsRenderers[0].color = Color.white;
+                    stageStarsRenderers[1].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageStarsRenderers[2].color = new Color(0.3f, 0.3f, 0.3f);
                 }
                 else if (stagesStatus[i] == 2)
                 {
-                    bsr.sprite = stageButtonUnlockedSprite;
-                    bsr2[0].color = Color.white;
-                    bsr2[1].color = Color.white;
-                    bsr2[2].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageButtonRenderer.sprite = stageButtonUnlockedSprite;
+                    stageStarsRenderers[0].color = Color.white;
+                    stageStarsRenderers[1].color = Color.white;
+                    stageStarsRenderers[2].color = new Color(0.3f, 0.3f, 0.3f);
                 }
                 else if (stagesStatus[i] == 3)
                 {
-                    bsr.sprite = stageButtonUnlockedSprite;
-                    bsr2[0].color = Color.white;
-                    bsr2[1].color = Color.white;
-                    bsr2[2].color = Color.white;
+                    stageButtonRenderer.sprite = stageButtonUnlockedSprite;
+                    stageStarsRenderers[0].color = Color.white;
+                    stageStarsRenderers[1].color = Color.white;
+                    stageStarsRenderers[2].color = Color.white;
                 }
             }
         }
@@ -513,84 +512,84 @@ public partial class LoopHandler : MonoBehaviour
             {
                 if (i == 18)
                 {
-                    bsr = buttonStage01SelectRenderer;
-                    bsr2 = buttonStage01StarsRenderer;
+                    stageButtonRenderer = buttonStage01SelectRenderer;
+                    stageStarsRenderers = buttonStage01StarsRenderer;
                 }
                 else if (i == 19)
                 {
-                    bsr = buttonStage02SelectRenderer;
-                    bsr2 = buttonStage02StarsRenderer;
+                    stageButtonRenderer = buttonStage02SelectRenderer;
+                    stageStarsRenderers = buttonStage02StarsRenderer;
                 }
                 else if (i == 20)
                 {
-                    bsr = buttonStage03SelectRenderer;
-                    bsr2 = buttonStage03StarsRenderer;
+                    stageButtonRenderer = buttonStage03SelectRenderer;
+                    stageStarsRenderers = buttonStage03StarsRenderer;
                 }
                 else if (i == 21)
                 {
-                    bsr = buttonStage04SelectRenderer;
-                    bsr2 = buttonStage04StarsRenderer;
+                    stageButtonRenderer = buttonStage04SelectRenderer;
+                    stageStarsRenderers = buttonStage04StarsRenderer;
                 }
                 else if (i == 22)
                 {
-                    bsr = buttonStage05SelectRenderer;
-                    bsr2 = buttonStage05StarsRenderer;
+                    stageButtonRenderer = buttonStage05SelectRenderer;
+                    stageStarsRenderers = buttonStage05StarsRenderer;
                 }
                 else if (i == 23)
                 {
-                    bsr = buttonStage06SelectRenderer;
-                    bsr2 = buttonStage06StarsRenderer;
+                    stageButtonRenderer = buttonStage06SelectRenderer;
+                    stageStarsRenderers = buttonStage06StarsRenderer;
                 }
                 else if (i == 24)
                 {
-                    bsr = buttonStage07SelectRenderer;
-                    bsr2 = buttonStage07StarsRenderer;
+                    stageButtonRenderer = buttonStage07SelectRenderer;
+                    stageStarsRenderers = buttonStage07StarsRenderer;
                 }
                 else if (i == 25)
                 {
-                    bsr = buttonStage08SelectRenderer;
-                    bsr2 = buttonStage08StarsRenderer;
+                    stageButtonRenderer = buttonStage08SelectRenderer;
+                    stageStarsRenderers = buttonStage08StarsRenderer;
                 }
                 else if (i == 26)
                 {
-                    bsr = buttonStage09SelectRenderer;
-                    bsr2 = buttonStage09StarsRenderer;
+                    stageButtonRenderer = buttonStage09SelectRenderer;
+                    stageStarsRenderers = buttonStage09StarsRenderer;
                 }
 
                 if (stagesStatus[i] == -1)
                 {
-                    bsr.sprite = stageButtonLockedSprite;
-                    bsr2[0].color = new Color(0.3f, 0.3f, 0.3f);
-                    bsr2[1].color = new Color(0.3f, 0.3f, 0.3f);
-                    bsr2[2].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageButtonRenderer.sprite = stageButtonLockedSprite;
+                    stageStarsRenderers[0].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageStarsRenderers[1].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageStarsRenderers[2].color = new Color(0.3f, 0.3f, 0.3f);
                 }
                 else if (stagesStatus[i] == 0)
                 {
-                    bsr.sprite = stageButtonUnlockedSprite;
-                    bsr2[0].color = new Color(0.3f, 0.3f, 0.3f);
-                    bsr2[1].color = new Color(0.3f, 0.3f, 0.3f);
-                    bsr2[2].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageButtonRenderer.sprite = stageButtonUnlockedSprite;
+                    stageStarsRenderers[0].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageStarsRenderers[1].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageStarsRenderers[2].color = new Color(0.3f, 0.3f, 0.3f);
                 }
                 else if (stagesStatus[i] == 1)
                 {
-                    bsr.sprite = stageButtonUnlockedSprite;
-                    bsr2[0].color = Color.white;
-                    bsr2[1].color = new Color(0.3f, 0.3f, 0.3f);
-                    bsr2[2].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageButtonRenderer.sprite = stageButtonUnlockedSprite;
+                    stageStarsRenderers[0].color = Color.white;
+                    stageStarsRenderers[1].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageStarsRenderers[2].color = new Color(0.3f, 0.3f, 0.3f);
                 }
                 else if (stagesStatus[i] == 2)
                 {
-                    bsr.sprite = stageButtonUnlockedSprite;
-                    bsr2[0].color = Color.white;
-                    bsr2[1].color = Color.white;
-                    bsr2[2].color = new Color(0.3f, 0.3f, 0.3f);
+                    stageButtonRenderer.sprite = stageButtonUnlockedSprite;
+                    stageStarsRenderers[0].color = Color.white;
+                    stageStarsRenderers[1].color = Color.white;
+                    stageStarsRenderers[2].color = new Color(0.3f, 0.3f, 0.3f);
                 }
                 else if (stagesStatus[i] == 3)
                 {
-                    bsr.sprite = stageButtonUnlockedSprite;
-                    bsr2[0].color = Color.white;
-                    bsr2[1].color = Color.white;
-                    bsr2[2].color = Color.white;
+                    stageButtonRenderer.sprite = stageButtonUnlockedSprite;
+                    stageStarsRenderers[0].color = Color.white;
+                    stageStarsRenderers[1].color = Color.white;
+                    stageStarsRenderers[2].color = Color.white;
                 }
             }
         }
