@@ -174,7 +174,7 @@ public partial class LoopHandler : MonoBehaviour {
 				textStatCoinsCollected.GetComponent<Transform>().parent.localPosition = new Vector3(-0.2f, textStatCoinsCollected.GetComponent<Transform>().parent.localPosition.y, textStatCoinsCollected.GetComponent<Transform>().parent.localPosition.z);
 				textStatCoinsCollected.GetComponent<Transform>().parent.GetChild(0).localScale = new Vector3(1.8f, 1.8f, 1.8f);
 			}
-			if(needOutOfRace == false && StageHandler.stageId < 27 && stagesStatus[StageHandler.stageId] >= 0){
+			if(needOutOfRace == false && StageHandler.stageId < StageHandler.STAGE_ID_27 && stagesStatus[StageHandler.stageId] >= 0){
 				buttonNextStageRenderer.gameObject.SetActive (true);
 				buttonNextStageRenderer.GetComponent<Transform>().localPosition = new Vector3(0.13f, buttonNextStageRenderer.GetComponent<Transform>().localPosition.y, buttonNextStageRenderer.GetComponent<Transform>().localPosition.z);
 				buttonRetryRenderer.GetComponent<Transform>().localPosition = new Vector3(0.0f, buttonRetryRenderer.GetComponent<Transform>().localPosition.y, buttonRetryRenderer.GetComponent<Transform>().localPosition.z);
