@@ -250,7 +250,7 @@ public partial class LoopHandler : MonoBehaviour
 		}
 		if (((devicePlatform == PLATFORM_IOS) || (devicePlatform == PLATFORM_ANDROID)) || (devicePlatform == PLATFORM_WINDOWS))
 		{
-			Screen.sleepTimeout = -2;
+			Screen.sleepTimeout = SleepTimeout.SystemSetting;
 		}
 		float deviceScreenWidthInInches = default(float);
 		float deviceScreenHeightInInches = default(float);
