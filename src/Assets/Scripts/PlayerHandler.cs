@@ -183,16 +183,16 @@ public class PlayerHandler : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		objectTransform = (Transform) GetComponent(typeof(Transform));
-		racerScript = (RacerHandler) GetComponent(typeof(RacerHandler));
-		cameraTransform = (Transform) GameObject.Find("Camera").GetComponent( typeof(Transform) );
-		hyperBarrierRenderer = (Renderer) hyperBarrierGO.GetComponent(typeof(Renderer));
-		hyperBarrierGOTransform = (Transform) hyperBarrierGO.GetComponent(typeof(Transform));
-		magnetGO1Transform = (Transform) magnetGO1.GetComponent(typeof(Transform));
-		magnetGO2Transform = (Transform) magnetGO2.GetComponent(typeof(Transform));
-		magnetGO2Renderer = (Renderer) magnetGO2.GetComponent(typeof(Renderer));
-		invincibilityGORenderer = (Renderer) invincibilityGO.GetComponent(typeof(Renderer));
-		reactorFXRenderer = (Renderer) reactorFXTransform.GetComponent( typeof(Renderer) );
+		objectTransform = GetComponent<Transform>();
+		racerScript = GetComponent<RacerHandler>();
+		cameraTransform = GameObject.Find("Camera").GetComponent<Transform>();
+		hyperBarrierRenderer = hyperBarrierGO.GetComponent<Renderer>();
+		hyperBarrierGOTransform = hyperBarrierGO.GetComponent<Transform>();
+		magnetGO1Transform = magnetGO1.GetComponent<Transform>();
+		magnetGO2Transform = magnetGO2.GetComponent<Transform>();
+		magnetGO2Renderer = magnetGO2.GetComponent<Renderer>();
+		invincibilityGORenderer = invincibilityGO.GetComponent<Renderer>();
+		reactorFXRenderer = reactorFXTransform.GetComponent<Renderer>();
 		
 		if(playerAnimator.layerCount == 2)
 			playerAnimator.SetLayerWeight(1, 1);
@@ -210,14 +210,14 @@ public class PlayerHandler : MonoBehaviour
 		{	
 			go = (Transform) Instantiate(missleType1Prefab, objectTransform.position, missleType1Prefab.rotation);
 			go.parent = objectTransform.parent;
-			missleType1ShootsPool[i] = (ShootHandler) go.GetComponent(typeof(ShootHandler));
+			missleType1ShootsPool[i] = go.GetComponent<ShootHandler>();
 		}
 		
 		for(i = 0; i < MISSLE_TYPE_2_SHOOTS_POOL_SIZE; i++)
 		{	
 			go = (Transform) Instantiate(missleType2Prefab, objectTransform.position, missleType2Prefab.rotation);
 			go.parent = objectTransform.parent;
-			missleType2ShootsPool[i] = (ShootHandler) go.GetComponent(typeof(ShootHandler));
+			missleType2ShootsPool[i] = go.GetComponent<ShootHandler>();
 		}
 		
 		for(i = 0; i < MISSLE_TYPE_3_SHOOTS_POOL_SIZE; i++)
@@ -1172,7 +1172,7 @@ public class PlayerHandler : MonoBehaviour
 						}
 					}
 					
-					eleH = (ElementHandler) t.GetComponent(typeof(ElementHandler));
+					eleH = t.GetComponent<ElementHandler>();
 					
 					if(eleH != null)
 						eleH.HitElement(StageHandler.PLAYER);					
@@ -1184,7 +1184,7 @@ public class PlayerHandler : MonoBehaviour
 						AudioManager.PlaySoundFX(AudioManager.PLAYER_HIT_OPPONENT);
 					}
 					
-					eh = (EnemyHandler) t.GetComponent(typeof(EnemyHandler));
+					eh = t.GetComponent<EnemyHandler>();
 	
 					if(!invincibilityGO.activeSelf && invincibilityEnabled == false && hyperBarrierEnabled == false && hyperBarrierGO.activeSelf == false)
 					{
@@ -1220,7 +1220,7 @@ public class PlayerHandler : MonoBehaviour
 					if(fxBonusParticles.enableEmission == false)
 						fxBonusParticles.enableEmission = true;
 					
-					bh = (BonusHandler) t.GetComponent(typeof(BonusHandler));
+					bh = t.GetComponent<BonusHandler>();
 					bh.CatchBonus();
 	            }
 	            else if(layer == StageHandler.BONUS_BOX)
@@ -1277,7 +1277,7 @@ public class PlayerHandler : MonoBehaviour
 
 					}
 					
-					bh = (BonusHandler) t.GetComponent(typeof(BonusHandler));
+					bh = t.GetComponent<BonusHandler>();
 					bh.CatchBonus();
 	            }
 				else if(layer == StageHandler.RAMP)
@@ -1333,7 +1333,7 @@ public class PlayerHandler : MonoBehaviour
 						
 						playerBoxCollider.enabled = false;
 						
-						eleH = (ElementHandler) t.GetComponent(typeof(ElementHandler));
+						eleH = t.GetComponent<ElementHandler>();
 						eleH.HitElement(StageHandler.PLAYER);
 											
 						Transform destroyParticles = (Transform) Instantiate(destroy01FXPrefab, objectTransform.position, destroy01FXPrefab.rotation);
@@ -1353,7 +1353,7 @@ public class PlayerHandler : MonoBehaviour
 					}
 					else
 					{
-						eleH = (ElementHandler) t.GetComponent(typeof(ElementHandler));
+						eleH = t.GetComponent<ElementHandler>();
 						eleH.HitElement(StageHandler.PLAYER);
 					}
 				}
@@ -1370,7 +1370,7 @@ public class PlayerHandler : MonoBehaviour
 
 					if(layer == StageHandler.OPPONENT)
 					{
-						EnemyHandler eh = (EnemyHandler) t.GetComponent(typeof(EnemyHandler));
+						EnemyHandler eh = t.GetComponent<EnemyHandler>();
 						eh.EnemyHit(1.0f);
 					}
 				}					
@@ -1555,8 +1555,8 @@ public class PlayerHandler : MonoBehaviour
 					}
 				}
 				
-				Transform t = (Transform) other.GetComponent(typeof(Transform));
-				eleH = (ElementHandler) t.GetComponent(typeof(ElementHandler));
+				Transform t = other.GetComponent<Transform>();
+				eleH = t.GetComponent<ElementHandler>();
 				
 				if(eleH != null)
 					eleH.HitElement(StageHandler.PLAYER);
@@ -1568,7 +1568,7 @@ public class PlayerHandler : MonoBehaviour
 					AudioManager.PlaySoundFX(AudioManager.PLAYER_HIT_OPPONENT);
 				}
 				
-				EnemyHandler eh = (EnemyHandler) other.gameObject.GetComponent(typeof(EnemyHandler));
+				EnemyHandler eh = other.gameObject.GetComponent<EnemyHandler>();
 
 				if(!invincibilityGO.activeSelf && invincibilityEnabled == false && hyperBarrierEnabled == false && hyperBarrierGO.activeSelf == false)
 				{
@@ -1603,8 +1603,8 @@ public class PlayerHandler : MonoBehaviour
 				if(fxBonusParticles.enableEmission == false)
 					fxBonusParticles.enableEmission = true;
 				
-				Transform t = (Transform) other.GetComponent(typeof(Transform));
-				BonusHandler bh = (BonusHandler) t.GetComponent(typeof(BonusHandler));
+				Transform t = other.GetComponent<Transform>();
+				BonusHandler bh = t.GetComponent<BonusHandler>();
 				bh.CatchBonus();
             }
             else if(layer == StageHandler.BONUS_BOX)
@@ -1661,7 +1661,7 @@ public class PlayerHandler : MonoBehaviour
 
 				}
 				
-				BonusHandler bh = (BonusHandler) other.gameObject.GetComponent(typeof(BonusHandler));
+				BonusHandler bh = other.gameObject.GetComponent<BonusHandler>();
 				bh.CatchBonus();
             }
 			else if(layer == StageHandler.BIGFACE)
@@ -1678,8 +1678,8 @@ public class PlayerHandler : MonoBehaviour
 					
 					playerBoxCollider.enabled = false;
 					
-					Transform t = (Transform) other.GetComponent(typeof(Transform));
-					eleH = (ElementHandler) t.GetComponent(typeof(ElementHandler));
+					Transform t = other.GetComponent<Transform>();
+					eleH = t.GetComponent<ElementHandler>();
 					eleH.HitElement(StageHandler.PLAYER);
 										
 					Transform destroyParticles = (Transform) Instantiate(destroy01FXPrefab, objectTransform.position, destroy01FXPrefab.rotation);
@@ -1699,8 +1699,8 @@ public class PlayerHandler : MonoBehaviour
 				}
 				else
 				{
-					Transform t = (Transform) other.GetComponent(typeof(Transform));
-					eleH = (ElementHandler) t.GetComponent(typeof(ElementHandler));
+					Transform t = other.GetComponent<Transform>();
+					eleH = t.GetComponent<ElementHandler>();
 					eleH.HitElement(StageHandler.PLAYER);
 				}
 			}
