@@ -211,31 +211,31 @@ public class EnemyHandler : MonoBehaviour
 		
 		public virtual void Start ()
 		{
-				objectTransform = (Transform)GetComponent (typeof(Transform));
+				objectTransform = GetComponent<Transform> ();
 				objectParentTransform = objectTransform.parent;
-				objectAudioSource = (AudioSource)GetComponent (typeof(AudioSource));
-				objectAnimation = (Animation)GetComponent (typeof(Animation));
-				objectCollider = (Collider)GetComponent (typeof(Collider));
-				objectRigidbody = (Rigidbody)GetComponent (typeof(Rigidbody));
-				racerScript = (RacerHandler)GetComponent (typeof(RacerHandler));
-				playerHandler = (PlayerHandler)StageHandler.playerObjectTransform.GetComponent (typeof(PlayerHandler));
+				objectAudioSource = GetComponent<AudioSource> ();
+				objectAnimation = GetComponent<Animation> ();
+				objectCollider = GetComponent<Collider> ();
+				objectRigidbody = GetComponent<Rigidbody> ();
+				racerScript = GetComponent<RacerHandler> ();
+				playerHandler = StageHandler.playerObjectTransform.GetComponent<PlayerHandler> ();
 				
-				timeSlowRenderer = (Renderer)timeSlowGO.GetComponent (typeof(Renderer));
-				timeSlowGOTransform = (Transform)timeSlowGO.GetComponent (typeof(Transform));
+				timeSlowRenderer = timeSlowGO.GetComponent<Renderer> ();
+				timeSlowGOTransform = timeSlowGO.GetComponent<Transform> ();
 		
-				b0Transform = (Transform)b0Script.GetComponent (typeof(Transform));
-				b01Transform = (Transform)b01Script.GetComponent (typeof(Transform));
-				b1Transform = (Transform)b1Script.GetComponent (typeof(Transform));
-				b2Transform = (Transform)b2Script.GetComponent (typeof(Transform));
-				b3Transform = (Transform)b3Script.GetComponent (typeof(Transform));
-				b4Transform = (Transform)b4Script.GetComponent (typeof(Transform));
-				b5Transform = (Transform)b5Script.GetComponent (typeof(Transform));
-				b6Transform = (Transform)b6Script.GetComponent (typeof(Transform));
-				b7Transform = (Transform)b7Script.GetComponent (typeof(Transform));
-				b8Transform = (Transform)b8Script.GetComponent (typeof(Transform));
-				b9Transform = (Transform)b9Script.GetComponent (typeof(Transform));
-				b10Transform = (Transform)b10Script.GetComponent (typeof(Transform));
-				b11Transform = (Transform)b11Script.GetComponent (typeof(Transform));
+				b0Transform = b0Script.GetComponent<Transform> ();
+				b01Transform = b01Script.GetComponent<Transform> ();
+				b1Transform = b1Script.GetComponent<Transform> ();
+				b2Transform = b2Script.GetComponent<Transform> ();
+				b3Transform = b3Script.GetComponent<Transform> ();
+				b4Transform = b4Script.GetComponent<Transform> ();
+				b5Transform = b5Script.GetComponent<Transform> ();
+				b6Transform = b6Script.GetComponent<Transform> ();
+				b7Transform = b7Script.GetComponent<Transform> ();
+				b8Transform = b8Script.GetComponent<Transform> ();
+				b9Transform = b9Script.GetComponent<Transform> ();
+				b10Transform = b10Script.GetComponent<Transform> ();
+				b11Transform = b11Script.GetComponent<Transform> ();
 				
 				startB0ZPos = b0Transform.localPosition.z;
 				startB01ZPos = b01Transform.localPosition.z;
@@ -917,7 +917,7 @@ public class EnemyHandler : MonoBehaviour
 								Transform hitObj = allHits [i].transform;
 				
 								if (tmpLayer == StageHandler.PLAYER) {
-										PlayerHandler tmpPlayerScript = (PlayerHandler)hitObj.GetComponent(typeof(PlayerHandler));
+										PlayerHandler tmpPlayerScript = hitObj.GetComponent<PlayerHandler>();
 										if (objectTransform.position.z <= StageHandler.playerObjectTransform.position.z && lastPos.z < tmpPlayerScript.lastPos.z) {
 												objectTransform.position = new Vector3(lastPos.x, objectTransform.position.y, objectTransform.position.z);
 												
@@ -940,7 +940,7 @@ public class EnemyHandler : MonoBehaviour
 								} else if (tmpLayer == StageHandler.OPPONENT || tmpLayer == StageHandler.OBSTACLE) {
 										if (hitObj != objectTransform) {
 												
-												EnemyHandler tmpEnemyhScript = (EnemyHandler)hitObj.GetComponent (typeof(EnemyHandler));
+												EnemyHandler tmpEnemyhScript = hitObj.GetComponent<EnemyHandler> ();
 												if (tmpEnemyhScript != null) 
 														if (objectTransform.position.z < tmpEnemyhScript.objectTransform.position.z && lastPos.z < tmpEnemyhScript.lastPos.z) {
 																objectTransform.position = new Vector3 (lastPos.x, objectTransform.position.y, objectTransform.position.z);
@@ -957,7 +957,7 @@ public class EnemyHandler : MonoBehaviour
 																objectTransform.position = lastPos;
 														}
 												else {
-														ElementHandler tmpElScript = (ElementHandler)hitObj.GetComponent (typeof(ElementHandler));
+														ElementHandler tmpElScript = hitObj.GetComponent<ElementHandler> ();
 														if (tmpElScript != null)
 																tmpElScript.HitElement (StageHandler.OPPONENT);
 														
@@ -976,7 +976,7 @@ public class EnemyHandler : MonoBehaviour
 												hitFxParticles.Emit (5);
 								} else if (tmpLayer == StageHandler.BIGFACE) {
 										EnemyHit (1);
-										ElementHandler tmpElScript = (ElementHandler)hitObj.GetComponent (typeof(ElementHandler));
+										ElementHandler tmpElScript = hitObj.GetComponent<ElementHandler> ();
 										tmpElScript.HitElement (StageHandler.OPPONENT);
 								} else if (tmpLayer == StageHandler.RAMP) {
 										minZRamp = hitObj.position.z + 4.5f;
@@ -1040,7 +1040,7 @@ public class EnemyHandler : MonoBehaviour
 						Transform hitObj = other.transform;
 						
 						if (tmpLayer == StageHandler.PLAYER) {
-								PlayerHandler tmpPlayerScript = (PlayerHandler)hitObj.GetComponent(typeof(PlayerHandler));
+								PlayerHandler tmpPlayerScript = hitObj.GetComponent<PlayerHandler>();
 								
 								if (objectTransform.position.z <= StageHandler.playerObjectTransform.position.z && lastPos.z <= tmpPlayerScript.lastPos.z) {
 										objectTransform.position = new Vector3(lastPos.x, objectTransform.position.y, objectTransform.position.z);
@@ -1065,7 +1065,7 @@ public class EnemyHandler : MonoBehaviour
 								if (hitObj == objectTransform)
 										return;
 								
-								EnemyHandler tmpEnemyhScript = (EnemyHandler)hitObj.GetComponent (typeof(EnemyHandler));
+								EnemyHandler tmpEnemyhScript = hitObj.GetComponent<EnemyHandler> ();
 								if (tmpEnemyhScript != null) {
 										if (objectTransform.position.z < tmpEnemyhScript.objectTransform.position.z && lastPos.z < tmpEnemyhScript.objectTransform.position.z) {
 												objectTransform.position = new Vector3 (lastPos.x, objectTransform.position.y, objectTransform.position.z);
@@ -1083,7 +1083,7 @@ public class EnemyHandler : MonoBehaviour
 												objectTransform.position = lastPos;
 										}
 								} else {
-										ElementHandler tmpElScript = (ElementHandler)other.transform.GetComponent (typeof(ElementHandler));
+										ElementHandler tmpElScript = other.transform.GetComponent<ElementHandler> ();
 										if (tmpElScript != null) 
 												tmpElScript.HitElement (StageHandler.OPPONENT);
 										
@@ -1101,7 +1101,7 @@ public class EnemyHandler : MonoBehaviour
 										hitFxParticles.Emit (5);
 						} else if (tmpLayer == StageHandler.BIGFACE) {
 								EnemyHit (1);
-								ElementHandler tmpElScript = (ElementHandler)((Transform)other.GetComponent (typeof(Transform))).GetComponent (typeof(ElementHandler));
+								ElementHandler tmpElScript = other.GetComponent<Transform> ().GetComponent<ElementHandler> ();
 								tmpElScript.HitElement (StageHandler.OPPONENT);
 						}
 				}
