@@ -695,7 +695,7 @@ public class EnemyHandler : MonoBehaviour
 												int r = 0;
 												if (b4Script.isFree || b6Script.isFree) {
 														if (b4Script.isFree && b6Script.isFree) {
-																r = (int)(Random.Range (0, 2));
+																r = Random.Range (0, 2);
 																if (r == 0) {
 																		xToReach = b6Script.objectTransform.position.x;
 																		subState = GO_RIGHT;
@@ -712,7 +712,7 @@ public class EnemyHandler : MonoBehaviour
 														}
 												} else if (b3Script.isFree || b7Script.isFree) {
 														if (b3Script.isFree && b7Script.isFree) {
-																r = (int)(Random.Range (0, 2));
+																r = Random.Range (0, 2);
 																if (r == 0) {
 																		xToReach = b7Script.objectTransform.position.x;
 																		subState = GO_RIGHT;
@@ -729,7 +729,7 @@ public class EnemyHandler : MonoBehaviour
 														}
 												} else if (b2Script.isFree || b8Script.isFree) {
 														if (b2Script.isFree && b8Script.isFree) {
-																r = (int)(Random.Range (0, 2));
+																r = Random.Range (0, 2);
 																if (r == 0) {
 																		xToReach = b8Script.objectTransform.position.x;
 																		subState = GO_RIGHT;
@@ -746,7 +746,7 @@ public class EnemyHandler : MonoBehaviour
 														}
 												} else if (b1Script.isFree || b9Script.isFree) {
 														if (b1Script.isFree && b9Script.isFree) {
-																r = (int)(Random.Range (0, 2));
+																r = Random.Range (0, 2);
 																if (r == 0) {
 																		xToReach = b9Script.objectTransform.position.x;
 																		subState = GO_RIGHT;
@@ -763,7 +763,7 @@ public class EnemyHandler : MonoBehaviour
 														}
 												} else if (b01Script.isFree || b10Script.isFree) {
 														if (b01Script.isFree && b10Script.isFree) {
-																r = (int)(Random.Range (0, 2));
+																r = Random.Range (0, 2);
 																if (r == 0) {
 																		xToReach = b10Script.objectTransform.position.x;
 																		subState = GO_RIGHT;
@@ -780,7 +780,7 @@ public class EnemyHandler : MonoBehaviour
 														}
 												}  else if (b0Script.isFree || b11Script.isFree) {
 														if (b0Script.isFree && b11Script.isFree) {
-																r = (int)(Random.Range (0, 2));
+																r = Random.Range (0, 2);
 																if (r == 0) {
 																		xToReach = b11Script.objectTransform.position.x;
 																		subState = GO_RIGHT;
@@ -913,7 +913,7 @@ public class EnemyHandler : MonoBehaviour
 			
 						//COLLISION MANAGEMENT
 						for (int i = 0; i < allHits.Length; i++) {
-								int tmpLayer = (int)(allHits [i].transform.gameObject.layer);
+								int tmpLayer = allHits [i].transform.gameObject.layer;
 								Transform hitObj = allHits [i].transform;
 				
 								if (tmpLayer == StageHandler.PLAYER) {
@@ -1036,7 +1036,7 @@ public class EnemyHandler : MonoBehaviour
 		public virtual void OnTriggerStay (Collider other) {
 				
 				if (state == LIVE) {
-						int tmpLayer = (int)other.gameObject.layer;
+						int tmpLayer = other.gameObject.layer;
 						Transform hitObj = other.transform;
 						
 						if (tmpLayer == StageHandler.PLAYER) {
