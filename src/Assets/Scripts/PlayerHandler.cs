@@ -386,7 +386,7 @@ public class PlayerHandler : MonoBehaviour
 	{
 		if(LoopHandler.gameInPause == true)
 		{
-			if(LoopHandler.enableSound != 0)
+			if(LoopHandler.enableSound != LoopHandler.SET_TO_OFF)
 			{
 				if(engineASource != null && engineASource.clip != null && engineASource.isPlaying)
 				{
@@ -401,7 +401,7 @@ public class PlayerHandler : MonoBehaviour
 		}
 		else
 		{
-			if(LoopHandler.enableSound != 0)
+			if(LoopHandler.enableSound != LoopHandler.SET_TO_OFF)
 			{
 				if(engineASource != null && engineASource.clip != null && (engineASource.isPlaying == false) && engineASource.mute == true)
 				{
@@ -418,7 +418,7 @@ public class PlayerHandler : MonoBehaviour
 		
 		if(state == BORN)
 		{
-			if(LoopHandler.enableSound != 0)
+			if(LoopHandler.enableSound != LoopHandler.SET_TO_OFF)
 			{
 				if(engineASource != null)
 				{
@@ -677,12 +677,12 @@ public class PlayerHandler : MonoBehaviour
 					
 					magnetGO1Transform.Rotate(0 , 400 * deltaTime , 0);
 
-					float tmpVec2 = 1 + Mathf.PingPong(Time.time * 1.7f, 0.5f) ; 
-					magnetGO2Transform.localScale = new Vector3(magnetGO2Transform.localScale.x , magnetGO2Transform.localScale.y , tmpVec2);
+					float magnetScale = 1 + Mathf.PingPong(Time.time * 1.7f, 0.5f) ; 
+					magnetGO2Transform.localScale = new Vector3(magnetGO2Transform.localScale.x , magnetGO2Transform.localScale.y , magnetScale);
 
-					magnetGO2Transform.localScale = new Vector3(magnetGO2Transform.localScale.x , tmpVec2 , magnetGO2Transform.localScale.z);
+					magnetGO2Transform.localScale = new Vector3(magnetGO2Transform.localScale.x , magnetScale , magnetGO2Transform.localScale.z);
 					
-					magnetGO2Transform.localScale = new Vector3(tmpVec2 , magnetGO2Transform.localScale.y , magnetGO2Transform.localScale.z);
+					magnetGO2Transform.localScale = new Vector3(magnetScale , magnetGO2Transform.localScale.y , magnetGO2Transform.localScale.z);
 					
 					colorMagnet.a = 0.1f + Mathf.PingPong(Time.time * 1.5f, 0.3f) ; 
 					magnetGO2Renderer.material.SetColor("_TintColor", colorMagnet);
@@ -1469,11 +1469,11 @@ public class PlayerHandler : MonoBehaviour
 			{
 				gameOverTimer += deltaTime;
 				
-				if(gameOverTimer >= 2.0f)
+				if(gameOverTimer >= WAIT_GAMEOVER_TTL)
 					LoopHandler.needGameOverState = true;
 			}
 			
-			if(LoopHandler.enableSound != 0)
+			if(LoopHandler.enableSound != LoopHandler.SET_TO_OFF)
 			{
 				if(engineASource != null && engineASource.isPlaying == true)
 				{
