@@ -204,40 +204,40 @@ public class PlayerHandler : MonoBehaviour
 		cameraTransform.position = new Vector3(cameraTransform.position.x , cameraTransform.position.y , cameraCenterPoint.z);
 		
 		int i;
-		Transform go;
+		Transform missleTransform;
 		
 		for(i = 0; i < MISSLE_TYPE_1_SHOOTS_POOL_SIZE; i++)
 		{	
-			go = (Transform) Instantiate(missleType1Prefab, objectTransform.position, missleType1Prefab.rotation);
-			go.parent = objectTransform.parent;
-			missleType1ShootsPool[i] = go.GetComponent<ShootHandler>();
+			missleTransform = (Transform) Instantiate(missleType1Prefab, objectTransform.position, missleType1Prefab.rotation);
+			missleTransform.parent = objectTransform.parent;
+			missleType1ShootsPool[i] = missleTransform.GetComponent<ShootHandler>();
 		}
 		
 		for(i = 0; i < MISSLE_TYPE_2_SHOOTS_POOL_SIZE; i++)
 		{	
-			go = (Transform) Instantiate(missleType2Prefab, objectTransform.position, missleType2Prefab.rotation);
-			go.parent = objectTransform.parent;
-			missleType2ShootsPool[i] = go.GetComponent<ShootHandler>();
+			missleTransform = (Transform) Instantiate(missleType2Prefab, objectTransform.position, missleType2Prefab.rotation);
+			missleTransform.parent = objectTransform.parent;
+			missleType2ShootsPool[i] = missleTransform.GetComponent<ShootHandler>();
 		}
 		
 		for(i = 0; i < MISSLE_TYPE_3_SHOOTS_POOL_SIZE; i++)
 		{	
-			go = (Transform) Instantiate(missleType3Prefab, objectTransform.position, missleType3Prefab.rotation);
-			go.parent = objectTransform.parent;
+			missleTransform = (Transform) Instantiate(missleType3Prefab, objectTransform.position, missleType3Prefab.rotation);
+			missleTransform.parent = objectTransform.parent;
 			
-			go.gameObject.SetActive(true);
-			missleType3ShootsPool[i] = (ShootHandler) go.GetComponentInChildren(typeof(ShootHandler));
-			go.gameObject.SetActive(false);
+			missleTransform.gameObject.SetActive(true);
+			missleType3ShootsPool[i] = (ShootHandler) missleTransform.GetComponentInChildren(typeof(ShootHandler));
+			missleTransform.gameObject.SetActive(false);
 		}
 		
 		for(i = 0; i < MISSLE_TYPE_4_SHOOTS_POOL_SIZE; i++)
 		{	
-			go = (Transform) Instantiate(missleType4Prefab, objectTransform.position, missleType4Prefab.rotation);
-			go.parent = objectTransform.parent;
+			missleTransform = (Transform) Instantiate(missleType4Prefab, objectTransform.position, missleType4Prefab.rotation);
+			missleTransform.parent = objectTransform.parent;
 			
-			go.gameObject.SetActive(true);
-			missleType4ShootsPool[i] = (ShootHandler) go.GetComponentInChildren(typeof(ShootHandler));
-			go.gameObject.SetActive(false);
+			missleTransform.gameObject.SetActive(true);
+			missleType4ShootsPool[i] = (ShootHandler) missleTransform.GetComponentInChildren(typeof(ShootHandler));
+			missleTransform.gameObject.SetActive(false);
 		}
 		
 		state = BORN;
@@ -939,16 +939,16 @@ public class PlayerHandler : MonoBehaviour
 			else if(missleType2Enabled)
 			{
 					int centralPosition = 0;
-					int auxMax = 0;
+					int missleCount = 0;
 					
 					if(LoopHandler.multiMissleLevel == 1)
-						auxMax = 2;
+						missleCount = 2;
 					else if(LoopHandler.multiMissleLevel == 2 || LoopHandler.multiMissleLevel == 3)
-						auxMax = 3;
+						missleCount = 3;
 					else if(LoopHandler.multiMissleLevel == 4 || LoopHandler.multiMissleLevel == 5)
-						auxMax = 4;
+						missleCount = 4;
 					else if(LoopHandler.multiMissleLevel == 6)
-						auxMax = 5;
+						missleCount = 5;
 
 					for(i = 0; i < missleType2ShootsPool.Length; i++)
 					{
@@ -959,7 +959,7 @@ public class PlayerHandler : MonoBehaviour
 							
 							centralPosition++;
 							
-							if(centralPosition >= auxMax)
+							if(centralPosition >= missleCount)
 							{
 								missleType2Enabled = false;
 								break;
