@@ -596,13 +596,13 @@ public class EnemyHandler : MonoBehaviour
 										if (!timeSlowGO.activeSelf)
 												timeSlowGO.SetActive (true);
 										
-										Material tSm = timeSlowRenderer.material;
-										Vector2 uv = tSm.GetTextureOffset ("_MainTex");
+										Material timeSlowMaterial = timeSlowRenderer.material;
+										Vector2 uv = timeSlowMaterial.GetTextureOffset ("_MainTex");
 										uv.y -= deltaTime * 1.8f;
 										if (uv.y < 1)
 												uv.y = uv.y + 1;
-										tSm.SetTextureOffset ("_MainTex", uv);
-										timeSlowRenderer.material = tSm;
+										timeSlowMaterial.SetTextureOffset ("_MainTex", uv);
+										timeSlowRenderer.material = timeSlowMaterial;
 										
 										scaleSize = 1 + Mathf.PingPong (Time.time * 1.6f, 0.5f);
 										timeSlowGOTransform.localScale = new Vector3 (scaleSize, scaleSize, scaleSize);
