@@ -190,8 +190,8 @@ public class ElementsGenerator : MonoBehaviour {
     public Transform bonusBoxPrefab;
     
     public void Awake() {
-        objectTransform = ( (Transform)(GetComponent(typeof(Transform))) );
-        camTransform = ( (Transform)(Camera.main.GetComponent(typeof(Transform))) );
+        objectTransform = GetComponent<Transform>();
+        camTransform = Camera.main.GetComponent<Transform>();
     }
     
     public void WarmUp() {
@@ -440,7 +440,7 @@ public class ElementsGenerator : MonoBehaviour {
                         if (GameUtility.SphereCast(thePos - theBoxExtents - theRayDir, theBoxExtents.z * 2, theLenght, Vector3.forward, layerMask)) enable = false;
                         if (enable) {
                             for (int j = 0; j < prefabList.Length; j++) {
-                                eh = ( (ElementHandler)(prefabList[j]) );
+                                eh = prefabList[j];
                                 if (eh.isFree) {
                                     eh.InitElement(thePos);
                                     lastObstaclePos = thePos;
@@ -493,7 +493,7 @@ public class ElementsGenerator : MonoBehaviour {
                         if (GameUtility.SphereCast(thePos - theBoxExtents - theRayDir, theBoxExtents.z * 2, theLenght, Vector3.forward, layerMask)) enable = false;
                         if (enable) {
                             for (int j = 0; j < prefabList.Length; j++) {
-                                eh = ( (ElementHandler)(prefabList[j]) );
+                                eh = prefabList[j];
                                 if (eh.isFree) {
                                     eh.InitElement(thePos);
                                     lastBigFacePos = thePos;
@@ -546,7 +546,7 @@ public class ElementsGenerator : MonoBehaviour {
                         if (GameUtility.SphereCast(thePos - theBoxExtents - theRayDir, theBoxExtents.z * 2, theLenght, Vector3.forward, layerMask)) enable = false;
                         if (enable) {
                             for (int j = 0; j < prefabList.Length; j++) {
-                                eh = ( (ElementHandler)(prefabList[j]) );
+                                eh = prefabList[j];
                                 if (eh.isFree) {
                                     eh.InitElement(thePos);
                                     lastRampPos = thePos;
@@ -605,7 +605,7 @@ public class ElementsGenerator : MonoBehaviour {
                     if (GameUtility.SphereCast(thePos, theRayDir.z, theLenght, Vector3.forward, layerMask)) enable = false;
                     if (enable) {
                         for (int j = 0; j < bonusStarList.Length; j++) {
-                            bh = ( (BonusHandler)(bonusStarList[j]) );
+                            bh = bonusStarList[j];
                             if (bh.isFree) {
                                 bh.InitElement(thePos, theBoxExtents);
                                 lastStarPos = thePos;
@@ -646,7 +646,7 @@ public class ElementsGenerator : MonoBehaviour {
                         if (GameUtility.SphereCast(thePos, theRayDir.z, theLenght, Vector3.forward, layerMask)) enable = false;
                         if (enable) {
                             for (int j = 0; j < bonusBoxList.Length; j++) {
-                                bh = ( (BonusHandler)(bonusBoxList[j]) );
+                                bh = bonusBoxList[j];
                                 if (bh.isFree) {
                                     bh.InitElement(thePos, theBoxExtents);
                                     lastBoxPos = thePos;
