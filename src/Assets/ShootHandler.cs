@@ -80,7 +80,7 @@ public class ShootHandler : MonoBehaviour
 			
 	public ParticleSystem fxSmogParticles;
 	
-	public void InitElement(float x, float y, float z, int numShoot, float rocketSpeed, float mrd)
+	public void InitElement(float x, float y, float z, int numShoot, float rocketSpeed, float maxRaceDist)
 	{
 		if(objectTransform == null)
 			objectTransform = gameObject.GetComponent<Transform>();
@@ -94,7 +94,7 @@ public class ShootHandler : MonoBehaviour
 		startSpeed = rocketSpeed;
 		zAcc = 0;
 		
-		maxRaceDistance = mrd;
+		maxRaceDistance = maxRaceDist;
 		
 		tmpVec.x = tmpVec.y = tmpVec.z = 0;
 		
