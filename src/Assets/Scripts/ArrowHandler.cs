@@ -19,7 +19,7 @@ public class ArrowHandler : MonoBehaviour
 	//Métodos
 	public void Awake()
 	{
-		eTransform = (Transform)GetComponent(typeof(Transform));
+		eTransform = GetComponent<Transform>();
 		originalPos = eTransform.localPosition;
 	}
 		
@@ -37,14 +37,14 @@ public class ArrowHandler : MonoBehaviour
 		
 		dirVector = eTransform.position - pointingTransform.position;
 		dirVector.Normalize();
-		float d = 0;
+		float distance = 0;
 
 		//Move em direção ao alvo
 		if(slideDir == 0)
 		{
 			eTransform.localPosition -= dirVector * deltaTime * speed * 3;
-			d = Vector3.Distance(eTransform.localPosition, originalPos);
-			if(d > delta)
+			distance = Vector3.Distance(eTransform.localPosition, originalPos);
+			if(distance > delta)
 			{
 				slideDir = 1;
 				eTransform.localPosition += dirVector * deltaTime * speed * 3;
@@ -54,8 +54,8 @@ public class ArrowHandler : MonoBehaviour
 		if(slideDir == 1)
 		{
 			eTransform.localPosition += dirVector * deltaTime * speed;
-			d = Vector3.Distance(eTransform.localPosition, originalPos);
-			if(d > delta)
+			distance = Vector3.Distance(eTransform.localPosition, originalPos);
+			if(distance > delta)
 			{
 				slideDir = 0;
 				eTransform.localPosition -= dirVector * deltaTime * speed;
