@@ -129,9 +129,9 @@ public class BonusHandler : MonoBehaviour {
 	public virtual void Start () {
 		if (objectTransform != null) return;
 	
-		objectTransform = (Transform) GetComponent(typeof(Transform));
-		objectRenderer = (Renderer) GetComponent(typeof(Renderer));
-		objectCollider = (Collider) GetComponent(typeof(Collider));
+		objectTransform = GetComponent<Transform>();
+		objectRenderer = GetComponent<Renderer>();
+		objectCollider = GetComponent<Collider>();
 		
 		if (bonusType == TYPE_BOX) { 
 			objectBoxPart01Transform = objectTransform.parent.GetChild(1); 
@@ -233,7 +233,7 @@ public class BonusHandler : MonoBehaviour {
 	public virtual void OnTriggerEnter (Collider other) {
 		if (state == LIVE && bonusType == TYPE_COIN) {
 			subState = REACH_PLAYER;
-			magnetTransform = (Transform) other.gameObject.GetComponent(typeof(Transform));
+			magnetTransform = other.gameObject.GetComponent<Transform>();
 			
 			if (shadowTransform != null && shadowTransform.gameObject.activeSelf) shadowTransform.gameObject.SetActive(false);
 		}
