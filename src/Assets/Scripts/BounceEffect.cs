@@ -42,7 +42,7 @@ public class BounceEffect : MonoBehaviour {
 	}
 	
 	public virtual void Awake () { 
-		objectTransform = (Transform) GetComponent(typeof(Transform));
+		objectTransform = GetComponent<Transform>();
 		defaultScale = objectTransform.localScale;
 	}
 	
@@ -102,9 +102,9 @@ public class BounceEffect : MonoBehaviour {
 		t += dt;
 			
 		if (t < 1) {
-			float vv = P1_BOUNCE * t;
-			float aa = P2_BOUNCE;
-			float val = Mathf.Cos(vv + aa) * (MAX_SCALE * (1 - t));
+			float phase = P1_BOUNCE * t;
+			float phaseShift = P2_BOUNCE;
+			float val = Mathf.Cos(phase + phaseShift) * (MAX_SCALE * (1 - t));
 			
 			if (val < 0) val *= -1;
 			val += defaultScale.x;

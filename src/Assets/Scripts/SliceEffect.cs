@@ -20,8 +20,8 @@ public class SliceEffect : MonoBehaviour {
 	private Renderer objectRenderer;
 	
 	public virtual void Awake () {
-		objectTransform = (Transform) GetComponent(typeof(Transform));
-		objectRenderer = (Renderer) GetComponent(typeof(Renderer));
+		objectTransform = GetComponent<Transform>();
+		objectRenderer = GetComponent<Renderer>();
 	}
 	
 	public virtual void Start () {
@@ -52,10 +52,10 @@ public class SliceEffect : MonoBehaviour {
 		t += dt * 4;
 			
 		if (t < 1) {
-			float vv = P1_BOUNCE * t;
-			float aa = P2_BOUNCE;
+			float phase = P1_BOUNCE * t;
+			float phaseShift = P2_BOUNCE;
 			
-			float val = Mathf.Cos(vv + aa) * (MAX_SCALE * (1 - t));
+			float val = Mathf.Cos(phase + phaseShift) * (MAX_SCALE * (1 - t));
 			if (val < 0) val *= -1;
 			
 			float valb = val * .125f;
