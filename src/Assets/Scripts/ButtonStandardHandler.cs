@@ -34,8 +34,8 @@ public class ButtonStandardHandler : MonoBehaviour
 	
 	public void Awake()
 	{
-		buttonRenderer = (SpriteRenderer)GetComponent(typeof(SpriteRenderer));
-		buttonTransform = (Transform)GetComponent(typeof(Transform));
+		buttonRenderer = GetComponent<SpriteRenderer>();
+		buttonTransform = GetComponent<Transform>();
 		
 		if(buttonRenderer != null)
 			baseColor = buttonRenderer.color;
