@@ -15,7 +15,7 @@ public class SinusCurveModifier : MonoBehaviour {
 	private float timer;
 	private int index;
 	
-	private Vector3[] baseHeight;
+	private Vector3[] baseVertices;
 	private Vector3[] currentVertices;
 	
 	public MeshFilter meshFilter;
@@ -24,8 +24,8 @@ public class SinusCurveModifier : MonoBehaviour {
 	public virtual void Start () {
 		mesh = meshFilter.mesh;
 		
-		if (baseHeight == null) baseHeight = mesh.vertices;
-		currentVertices = new Vector3[baseHeight.Length];
+		if (baseVertices == null) baseVertices = mesh.vertices;
+		currentVertices = new Vector3[baseVertices.Length];
 	}
 	
 	public virtual void Update () {
@@ -37,19 +37,19 @@ public class SinusCurveModifier : MonoBehaviour {
 		timer += dt;
 		
 		for (int idx = index; idx < currentVertices.Length; idx++) {
-			Vector3 vertex = baseHeight[idx];
+			Vector3 vertex = baseVertices[idx];
 		
 			if (timer >= 0.06f) {
 				index = idx;
 				timer = 0;
 				
-				if (axis == AXIS_X) vertex.x += Mathf.Sin(Time.time * speed + baseHeight[idx].x + baseHeight[idx].y + baseHeight[idx].z) * (scale * 2);
-				else if (axis == AXIS_Y) vertex.y += Mathf.Sin(Time.time * speed + baseHeight[idx].x + baseHeight[idx].y + baseHeight[idx].z) * (scale * 2);
-				else if (axis == AXIS_Z) vertex.z += Mathf.Sin(Time.time * speed + baseHeight[idx].x + baseHeight[idx].y + baseHeight[idx].z) * (scale * 2);
+				if (axis == AXIS_X) vertex.x += Mathf.Sin(Time.time * speed + baseVertices[idx].x + baseVertices[idx].y + baseVertices[idx].z) * (scale * 2);
+				else if (axis == AXIS_Y) vertex.y += Mathf.Sin(Time.time * speed + baseVertices[idx].x + baseVertices[idx].y + baseVertices[idx].z) * (scale * 2);
+				else if (axis == AXIS_Z) vertex.z += Mathf.Sin(Time.time * speed + baseVertices[idx].x + baseVertices[idx].y + baseVertices[idx].z) * (scale * 2);
 			} else {
-				if (axis == AXIS_X) vertex.x += Mathf.Sin(Time.time * speed + baseHeight[idx].x + baseHeight[idx].y + baseHeight[idx].z) * scale;
-				else if (axis == AXIS_Y) vertex.y += Mathf.Sin(Time.time * speed + baseHeight[idx].x + baseHeight[idx].y + baseHeight[idx].z) * scale;
-				else if (axis == AXIS_Z) vertex.z += Mathf.Sin(Time.time * speed + baseHeight[idx].x + baseHeight[idx].y + baseHeight[idx].z) * scale;
+				if (axis == AXIS_X) vertex.x += Mathf.Sin(Time.time * speed + baseVertices[idx].x + baseVertices[idx].y + baseVertices[idx].z) * scale;
+				else if (axis == AXIS_Y) vertex.y += Mathf.Sin(Time.time * speed + baseVertices[idx].x + baseVertices[idx].y + baseVertices[idx].z) * scale;
+				else if (axis == AXIS_Z) vertex.z += Mathf.Sin(Time.time * speed + baseVertices[idx].x + baseVertices[idx].y + baseVertices[idx].z) * scale;
 			}
 
 			currentVertices[idx] = vertex;
