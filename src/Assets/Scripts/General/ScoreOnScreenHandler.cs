@@ -35,7 +35,7 @@ public class ScoreOnScreenHandler : MonoBehaviour
 
   public virtual void  Awake()
   {
-    textRenderer = (MeshRenderer) textTransform.GetComponent( typeof( MeshRenderer ) );
+    textRenderer = textTransform.GetComponent<MeshRenderer>();
     defaultPosition = textTransform.localPosition;
     defaultScale = textTransform.localScale;
   }
@@ -58,7 +58,7 @@ public class ScoreOnScreenHandler : MonoBehaviour
       acceleration = 5.0f;
       textTransform.localScale = new Vector3( 2, 2, 2 );
       Color textColor = textRenderer.material.color;
-      float sourceAlpha = textColor.a = 0;
+      textColor.a = 0;
       Color outlineColor;
       textRenderer.material.color = textColor;
       float colAlpha = textRenderer.material.color.a;
