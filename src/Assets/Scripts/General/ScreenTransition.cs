@@ -31,7 +31,7 @@ public class ScreenTransition : MonoBehaviour
 
   public virtual void  Awake()
   {
-    camTransform = (Transform) Camera.main.GetComponent( typeof( Transform ) );
+    camTransform = Camera.main.GetComponent<Transform>();
   }
   /* Other functions */
   public virtual void  SetStartPos(float xPos)
