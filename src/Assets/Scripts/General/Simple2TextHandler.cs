@@ -45,15 +45,15 @@ public class Simple2TextHandler : MonoBehaviour
 
   public virtual void  Awake()
   {
-    textMsg01Renderer = (MeshRenderer) ( (Renderer) textMsg01Transform.GetComponent( typeof( Renderer ) ) );
-    textMsg02Renderer = (MeshRenderer) ( (Renderer) textMsg02Transform.GetComponent( typeof( Renderer ) ) );
+    textMsg01Renderer = (MeshRenderer) textMsg01Transform.GetComponent<Renderer>();
+    textMsg02Renderer = (MeshRenderer) textMsg02Transform.GetComponent<Renderer>();
   }
 
-  public virtual void  Init(int ty)
+  public virtual void  Init(int notifyType)
   {
     enabled = true;
     state = Simple2TextHandler.MSG01_FADE_IN;
-    type = ty;
+    type = notifyType;
     fadeWaitTimer = 0f;
     fadeWaitTTL = 1.0f;
     acceleration = 2.0f;
@@ -73,18 +73,18 @@ public class Simple2TextHandler : MonoBehaviour
     textMsg02Renderer.material.color = tempColor02;
     textMsg02Transform.localScale = new Vector3( 2, 2, 2 );
   }
-  public virtual void  Init(int ty, float waitTTL, string msgText01, string msgText02)
+  public virtual void  Init(int notifyType, float waitTTL, string msgText01, string msgText02)
   {
     textMsg01.text = msgText01;
     textMsg02.text = msgText02;
-    Init( ty );
+    Init( notifyType );
     fadeWaitTTL = waitTTL;
   }
-  public virtual void  Init(int ty, float waitTTL, string msgText01, string msgText02, Color msgColor01, Color msgColor02)
+  public virtual void  Init(int notifyType, float waitTTL, string msgText01, string msgText02, Color msgColor01, Color msgColor02)
   {
     textMsg01.text = msgText01;
     textMsg02.text = msgText02;
-    Init( ty );
+    Init( notifyType );
     fadeWaitTTL = waitTTL;
     textMsg01Renderer.material.color = msgColor01;
     textMsg02Renderer.material.color = msgColor02;
@@ -151,7 +151,7 @@ public class Simple2TextHandler : MonoBehaviour
       }
       if ( LoopHandler.gameGfxQuality > LoopHandler.LOW_QUALITY )
       {
-        if ( !( (double)textMsg01Renderer.material.color.a >= 1.0 ) )
+        if ( !( textMsg01Renderer.material.color.a >= 1.0f ) )
         {
           float colorA = textMsg01Renderer.material.color.a + deltaTime * 1.5f;
           Color textColor;
@@ -161,7 +161,7 @@ public class Simple2TextHandler : MonoBehaviour
         }
         else
         {
-          if ( (double)textMsg01Renderer.material.color.a != 1.0 )
+          if ( textMsg01Renderer.material.color.a != 1.0f )
           {
             float colorA = 1.0f;
             Color tempColor01 = textMsg01Renderer.material.color;
@@ -293,7 +293,7 @@ public class Simple2TextHandler : MonoBehaviour
       }
       if ( LoopHandler.gameGfxQuality > LoopHandler.LOW_QUALITY )
       {
-        if ( !( (double)textMsg02Renderer.material.color.a >= 1.0 ) )
+        if ( !( textMsg02Renderer.material.color.a >= 1.0f ) )
         {
           float colorA = textMsg02Renderer.material.color.a + deltaTime * 1.5f;
           Color tempColor02 = textMsg02Renderer.material.color;
@@ -302,7 +302,7 @@ public class Simple2TextHandler : MonoBehaviour
         }
         else
         {
-          if ( (double)textMsg02Renderer.material.color.a != 1.0 )
+          if ( textMsg02Renderer.material.color.a != 1.0f )
           {
             float colorA = 1.0f;
             Color tempColor01 = textMsg02Renderer.material.color;
