@@ -6,7 +6,7 @@ public class SimpleTextHandler : MonoBehaviour
 {
 	public virtual void  Awake()
 	{
-		this.textRenderer = (MeshRenderer)this.textTransform.GetComponent(typeof(Renderer));
+		this.textRenderer = (MeshRenderer)this.textTransform.GetComponent<Renderer>();
 	}
 
 	public virtual void  Init( Int32 fadeState )
@@ -64,7 +64,7 @@ public class SimpleTextHandler : MonoBehaviour
 			{
 				this.state = SimpleTextHandler.COMPLETE_FADE_IN;
 				this.textTransform.localScale = new Vector3(1f, 1f, 1f);
-				Single alpha = (Single)1;
+				Single alpha = 1;
 				Color color = textRenderer.material.color;
 				color.a = alpha;
 				textRenderer.material.color = color;
@@ -107,7 +107,7 @@ public class SimpleTextHandler : MonoBehaviour
 				{
 					if (textRenderer.material.color.a != 1f)
 					{
-						Single alpha = (Single)1;
+						Single alpha = 1;
 						Color color = textRenderer.material.color;
 						color.a = alpha;
 						textRenderer.material.color = color;
