@@ -176,81 +176,81 @@ public partial class LoopHandler : MonoBehaviour {
 		float tempFloat;
 		Vector3 tempVect3;
 		//Back button 01 adjust
-		tempFloat					= ((buttonBack01Renderer.GetComponent(typeof(Transform)) as Transform).localPosition.x) * newAdjustment;
-		tempVect3					= (buttonBack01Renderer.GetComponent(typeof(Transform)) as Transform).localPosition;
+		tempFloat					= (buttonBack01Renderer.GetComponent<Transform>().localPosition.x) * newAdjustment;
+		tempVect3					= buttonBack01Renderer.GetComponent<Transform>().localPosition;
 		tempVect3.x 				= tempFloat;
-		(buttonBack01Renderer.GetComponent(typeof(Transform)) as Transform).localPosition		= tempVect3;
+		buttonBack01Renderer.GetComponent<Transform>().localPosition		= tempVect3;
 		//Back button 02 adjust
-		tempFloat					= ((buttonBack02Renderer.GetComponent(typeof(Transform)) as Transform).localPosition.x) * newAdjustment;
-		tempVect3					= (buttonBack02Renderer.GetComponent(typeof(Transform)) as Transform).localPosition;
+		tempFloat					= (buttonBack02Renderer.GetComponent<Transform>().localPosition.x) * newAdjustment;
+		tempVect3					= buttonBack02Renderer.GetComponent<Transform>().localPosition;
 		tempVect3.x 				= tempFloat;
-		(buttonBack02Renderer.GetComponent(typeof(Transform)) as Transform).localPosition		= tempVect3;
+		buttonBack02Renderer.GetComponent<Transform>().localPosition		= tempVect3;
 		//Back button 03 adjust
-		tempFloat					= ((buttonBack03Renderer.GetComponent(typeof(Transform)) as Transform).localPosition.x) * newAdjustment;
-		tempVect3					= (buttonBack03Renderer.GetComponent(typeof(Transform)) as Transform).localPosition;
+		tempFloat					= (buttonBack03Renderer.GetComponent<Transform>().localPosition.x) * newAdjustment;
+		tempVect3					= buttonBack03Renderer.GetComponent<Transform>().localPosition;
 		tempVect3.x 				= tempFloat;
-		(buttonBack03Renderer.GetComponent(typeof(Transform)) as Transform).localPosition		= tempVect3;
+		buttonBack03Renderer.GetComponent<Transform>().localPosition		= tempVect3;
 		//Back button 04 adjust
-		tempFloat					= ((buttonBack04Renderer.GetComponent(typeof(Transform)) as Transform).localPosition.x) * newAdjustment;
-		tempVect3					= (buttonBack04Renderer.GetComponent(typeof(Transform)) as Transform).localPosition;
+		tempFloat					= (buttonBack04Renderer.GetComponent<Transform>().localPosition.x) * newAdjustment;
+		tempVect3					= buttonBack04Renderer.GetComponent<Transform>().localPosition;
 		tempVect3.x 				= tempFloat;
-		(buttonBack04Renderer.GetComponent(typeof(Transform)) as Transform).localPosition		= tempVect3;
+		buttonBack04Renderer.GetComponent<Transform>().localPosition		= tempVect3;
 		//Back button 05 adjust
-		tempFloat					= ((buttonBack05Renderer.GetComponent(typeof(Transform)) as Transform).localPosition.x) * newAdjustment;
-		tempVect3					= (buttonBack05Renderer.GetComponent(typeof(Transform)) as Transform).localPosition;
+		tempFloat					= (buttonBack05Renderer.GetComponent<Transform>().localPosition.x) * newAdjustment;
+		tempVect3					= buttonBack05Renderer.GetComponent<Transform>().localPosition;
 		tempVect3.x 				= tempFloat;
-		(buttonBack05Renderer.GetComponent(typeof(Transform)) as Transform).localPosition		= tempVect3;
+		buttonBack05Renderer.GetComponent<Transform>().localPosition		= tempVect3;
 		//Back button 06 adjust
-		tempFloat					= ((buttonBack06Renderer.GetComponent(typeof(Transform)) as Transform).localPosition.x) * newAdjustment;
-		tempVect3					= (buttonBack06Renderer.GetComponent(typeof(Transform)) as Transform).localPosition;
+		tempFloat					= (buttonBack06Renderer.GetComponent<Transform>().localPosition.x) * newAdjustment;
+		tempVect3					= buttonBack06Renderer.GetComponent<Transform>().localPosition;
 		tempVect3.x 				= tempFloat;
-		(buttonBack06Renderer.GetComponent(typeof(Transform)) as Transform).localPosition		= tempVect3;
+		buttonBack06Renderer.GetComponent<Transform>().localPosition		= tempVect3;
 		//Back button 07 adjust
-		tempFloat					= ((buttonBack07Renderer.GetComponent(typeof(Transform)) as Transform).localPosition.x) * newAdjustment;
-		tempVect3					= (buttonBack07Renderer.GetComponent(typeof(Transform)) as Transform).localPosition;
+		tempFloat					= (buttonBack07Renderer.GetComponent<Transform>().localPosition.x) * newAdjustment;
+		tempVect3					= buttonBack07Renderer.GetComponent<Transform>().localPosition;
 		tempVect3.x 				= tempFloat;
-		(buttonBack07Renderer.GetComponent(typeof(Transform)) as Transform).localPosition		= tempVect3;
+		buttonBack07Renderer.GetComponent<Transform>().localPosition		= tempVect3;
 		//Next button 01 adjust
-		tempFloat					= ((buttonNext01Renderer.GetComponent(typeof(Transform)) as Transform).localPosition.x) * newAdjustment;
-		tempVect3					= (buttonNext01Renderer.GetComponent(typeof(Transform)) as Transform).localPosition;
+		tempFloat					= (buttonNext01Renderer.GetComponent<Transform>().localPosition.x) * newAdjustment;
+		tempVect3					= buttonNext01Renderer.GetComponent<Transform>().localPosition;
 		tempVect3.x 				= tempFloat;
-		(buttonNext01Renderer.GetComponent(typeof(Transform)) as Transform).localPosition		= tempVect3;
+		buttonNext01Renderer.GetComponent<Transform>().localPosition		= tempVect3;
 		
 		//Next button 02 adjust
-		tempFloat					= ((buttonNext02Renderer.GetComponent(typeof(Transform)) as Transform).localPosition.x) * newAdjustment;
-		tempVect3					= (buttonNext02Renderer.GetComponent(typeof(Transform)) as Transform).localPosition;
+		tempFloat					= (buttonNext02Renderer.GetComponent<Transform>().localPosition.x) * newAdjustment;
+		tempVect3					= buttonNext02Renderer.GetComponent<Transform>().localPosition;
 		tempVect3.x 				= tempFloat;
-		(buttonNext02Renderer.GetComponent(typeof(Transform)) as Transform).localPosition		= tempVect3;
+		buttonNext02Renderer.GetComponent<Transform>().localPosition		= tempVect3;
 		//Next button 03 adjust
-		tempFloat					= ((buttonNext03Renderer.GetComponent(typeof(Transform)) as Transform).localPosition.x) * newAdjustment;
-		tempVect3					= (buttonNext03Renderer.GetComponent(typeof(Transform)) as Transform).localPosition;
+		tempFloat					= (buttonNext03Renderer.GetComponent<Transform>().localPosition.x) * newAdjustment;
+		tempVect3					= buttonNext03Renderer.GetComponent<Transform>().localPosition;
 		tempVect3.x 				= tempFloat;
-		(buttonNext03Renderer.GetComponent(typeof(Transform)) as Transform).localPosition		= tempVect3;
+		buttonNext03Renderer.GetComponent<Transform>().localPosition		= tempVect3;
 		
 		
 		//Share button adjust
-		tempFloat					= ((buttonShareRenderer.GetComponent(typeof(Transform)) as Transform).localPosition.x) * (newAdjustment*0.97f);
-		tempVect3					= (buttonShareRenderer.GetComponent(typeof(Transform)) as Transform).localPosition;
+		tempFloat					= (buttonShareRenderer.GetComponent<Transform>().localPosition.x) * (newAdjustment*0.97f);
+		tempVect3					= buttonShareRenderer.GetComponent<Transform>().localPosition;
 		tempVect3.x 				= tempFloat;
-		(buttonShareRenderer.GetComponent(typeof(Transform)) as Transform).localPosition		= tempVect3;
+		buttonShareRenderer.GetComponent<Transform>().localPosition		= tempVect3;
 		
 		//Remove Ads button adjust
-		tempFloat					= ((buttonRemoveAdsRenderer.GetComponent(typeof(Transform)) as Transform).localPosition.x) * (newAdjustment*0.97f);
-		tempVect3					= (buttonRemoveAdsRenderer.GetComponent(typeof(Transform)) as Transform).localPosition;
+		tempFloat					= (buttonRemoveAdsRenderer.GetComponent<Transform>().localPosition.x) * (newAdjustment*0.97f);
+		tempVect3					= buttonRemoveAdsRenderer.GetComponent<Transform>().localPosition;
 		tempVect3.x 				= tempFloat;
-		(buttonRemoveAdsRenderer.GetComponent(typeof(Transform)) as Transform).localPosition		= tempVect3;
+		buttonRemoveAdsRenderer.GetComponent<Transform>().localPosition		= tempVect3;
 		
 		//Buy Coins button adjust
-		tempFloat					= ((buttonBuyCoinsRenderer.GetComponent(typeof(Transform)) as Transform).localPosition.x) * (newAdjustment*0.97f);
-		tempVect3					= (buttonBuyCoinsRenderer.GetComponent(typeof(Transform)) as Transform).localPosition;
+		tempFloat					= (buttonBuyCoinsRenderer.GetComponent<Transform>().localPosition.x) * (newAdjustment*0.97f);
+		tempVect3					= buttonBuyCoinsRenderer.GetComponent<Transform>().localPosition;
 		tempVect3.x 				= tempFloat;
-		(buttonBuyCoinsRenderer.GetComponent(typeof(Transform)) as Transform).localPosition		= tempVect3;
+		buttonBuyCoinsRenderer.GetComponent<Transform>().localPosition		= tempVect3;
 		
 		//Game version Texta adjust
-		tempFloat					= ((textGameVersion.GetComponent(typeof(Transform)) as Transform).localPosition.x) * newAdjustment;
-		tempVect3					= (textGameVersion.GetComponent(typeof(Transform)) as Transform).localPosition;
+		tempFloat					= (textGameVersion.GetComponent<Transform>().localPosition.x) * newAdjustment;
+		tempVect3					= textGameVersion.GetComponent<Transform>().localPosition;
 		tempVect3.x 				= tempFloat;
-		(textGameVersion.GetComponent(typeof(Transform)) as Transform).localPosition			= tempVect3;
+		textGameVersion.GetComponent<Transform>().localPosition			= tempVect3;
 		
 		//SelectedPlayer01 Text adjust
 		tempFloat					= (selectedPlayer01UITransform.localPosition.x) * newAdjustment;
@@ -267,40 +267,40 @@ public partial class LoopHandler : MonoBehaviour {
 		//More Games button adjust
 		if( devicePlatform == PLATFORM_IOS ) {
 			tempFloat					= 0;
-			tempVect3					= (buttonMoreGamesRenderer.GetComponent(typeof(Transform)) as Transform).localPosition;
+			tempVect3					= buttonMoreGamesRenderer.GetComponent<Transform>().localPosition;
 			tempVect3.x 				= tempFloat;
-			(buttonMoreGamesRenderer.GetComponent(typeof(Transform)) as Transform).localPosition		= tempVect3;
+			buttonMoreGamesRenderer.GetComponent<Transform>().localPosition		= tempVect3;
 			
 			//Settings button adjust
 			tempFloat					= 0.14f;
-			tempVect3					= (buttonSettingsRenderer.GetComponent(typeof(Transform)) as Transform).localPosition;
+			tempVect3					= buttonSettingsRenderer.GetComponent<Transform>().localPosition;
 			tempVect3.x 				= tempFloat;
-			(buttonSettingsRenderer.GetComponent(typeof(Transform)) as Transform).localPosition		= tempVect3;
+			buttonSettingsRenderer.GetComponent<Transform>().localPosition		= tempVect3;
 			
 			//Social Gaming button adjust
 			tempFloat					= -0.14f;
-			tempVect3					= (buttonSocialGamingRenderer.GetComponent(typeof(Transform)) as Transform).localPosition;
+			tempVect3					= buttonSocialGamingRenderer.GetComponent<Transform>().localPosition;
 			tempVect3.x 				= tempFloat;
-			(buttonSocialGamingRenderer.GetComponent(typeof(Transform)) as Transform).localPosition		= tempVect3;
+			buttonSocialGamingRenderer.GetComponent<Transform>().localPosition		= tempVect3;
 		}
 		else if( devicePlatform == PLATFORM_WINDOWS ) {
 			//More Games button adjust
 			tempFloat					= 0;
-			tempVect3					= (buttonMoreGamesRenderer.GetComponent(typeof(Transform)) as Transform).localPosition;
+			tempVect3					= buttonMoreGamesRenderer.GetComponent<Transform>().localPosition;
 			tempVect3.x 				= tempFloat;
-			(buttonMoreGamesRenderer.GetComponent(typeof(Transform)) as Transform).localPosition		= tempVect3;
+			buttonMoreGamesRenderer.GetComponent<Transform>().localPosition		= tempVect3;
 			
 			//Settings button adjust
 			tempFloat					= 0.14f;
-			tempVect3					= (buttonSettingsRenderer.GetComponent(typeof(Transform)) as Transform).localPosition;
+			tempVect3					= buttonSettingsRenderer.GetComponent<Transform>().localPosition;
 			tempVect3.x 				= tempFloat;
-			(buttonSettingsRenderer.GetComponent(typeof(Transform)) as Transform).localPosition		= tempVect3;
+			buttonSettingsRenderer.GetComponent<Transform>().localPosition		= tempVect3;
 			
 			//Quit button adjust
 			tempFloat					= -0.14f;
-			tempVect3					= (buttonQuitRenderer.GetComponent(typeof(Transform)) as Transform).localPosition;
+			tempVect3					= buttonQuitRenderer.GetComponent<Transform>().localPosition;
 			tempVect3.x 				= tempFloat;
-			(buttonQuitRenderer.GetComponent(typeof(Transform)) as Transform).localPosition		= tempVect3;
+			buttonQuitRenderer.GetComponent<Transform>().localPosition		= tempVect3;
 		}
 		
 		//StarrArt adjust & HowToInfo adjust
