@@ -9,7 +9,7 @@ public class SimpleTextHandler : MonoBehaviour
 		this.textRenderer = (MeshRenderer)this.textTransform.GetComponent<Renderer>();
 	}
 
-	public virtual void  Init( Int32 fadeState )
+	public virtual void  Init( int fadeState )
 	{
 		base.enabled = true;
 		this.state = fadeState;
@@ -42,7 +42,7 @@ public class SimpleTextHandler : MonoBehaviour
 
 	public virtual void  Update()
 	{
-		Single deltaTime = Time.deltaTime;
+		float deltaTime = Time.deltaTime;
 		if (!(deltaTime <= 0.0625f)) { deltaTime = 0.0625f; }
 		if (this.state == SimpleTextHandler.START_FADE_IN)
 		{
@@ -64,7 +64,7 @@ public class SimpleTextHandler : MonoBehaviour
 			{
 				this.state = SimpleTextHandler.COMPLETE_FADE_IN;
 				this.textTransform.localScale = new Vector3(1f, 1f, 1f);
-				Single alpha = 1;
+				float alpha = 1;
 				Color color = textRenderer.material.color;
 				color.a = alpha;
 				textRenderer.material.color = color;
@@ -107,7 +107,7 @@ public class SimpleTextHandler : MonoBehaviour
 				{
 					if (textRenderer.material.color.a != 1f)
 					{
-						Single alpha = 1;
+						float alpha = 1;
 						Color color = textRenderer.material.color;
 						color.a = alpha;
 						textRenderer.material.color = color;
@@ -159,36 +159,36 @@ public class SimpleTextHandler : MonoBehaviour
 	}
 
 	[System.NonSerialized]
-	public static Int32 START_FADE_IN;
+	public static int START_FADE_IN;
 
 	[System.NonSerialized]
-	public static Int32 COMPLETE_FADE_IN = 1;
+	public static int COMPLETE_FADE_IN = 1;
 
 	[System.NonSerialized]
-	public static Int32 START_FADE_OUT = 2;
+	public static int START_FADE_OUT = 2;
 
 	[System.NonSerialized]
-	public static Int32 COMPLETE_FADE_OUT = 3;
+	public static int COMPLETE_FADE_OUT = 3;
 
 	[System.NonSerialized]
-	public static Int32 DONE = 4;
+	public static int DONE = 4;
 
 	[System.NonSerialized]
-	public static Int32 NONE = -1;
+	public static int NONE = -1;
 
 	[HideInInspector]
-	public Int32 state = SimpleTextHandler.NONE;
+	public int state = SimpleTextHandler.NONE;
 
 	[System.NonSerialized]
-	public static Int32 TYPE_00;
+	public static int TYPE_00;
 
 	[System.NonSerialized]
-	public static Int32 TYPE_01 = 1;
+	public static int TYPE_01 = 1;
 
 	[System.NonSerialized]
-	public static Int32 TYPE_02 = 2;
+	public static int TYPE_02 = 2;
 
-	public Int32 type = SimpleTextHandler.NONE;
+	public int type = SimpleTextHandler.NONE;
 	
 	public float waitTTL;
 	
