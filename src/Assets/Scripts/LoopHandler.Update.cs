@@ -894,7 +894,7 @@ public partial class LoopHandler : MonoBehaviour {
 				}
 			
 				//Reset rate timer
-				timer3 = 0;
+				stateTimer = 0;
 
 				tmpColor = bgFadeToBlackRenderer.color;
 				tmpColor.a = tmpColor.a - timeStep;
@@ -924,10 +924,10 @@ public partial class LoopHandler : MonoBehaviour {
 
 			} else if (loopSubState == UPDATE_STATE){
 				if (devicePlatform == PLATFORM_ANDROID){
-					timer3 += timeStep;
+					stateTimer += timeStep;
 
-					if (timer3 > 1.0f){
-						timer3 = 0;
+					if (stateTimer > 1.0f){
+						stateTimer = 0;
 						isPlayerAuthenticated = SocialGaming.IsPlayerAuthenticated();
 
 						if (isPlayerAuthenticated && gplayControllerSprite != null && buttonSocialGamingRenderer.sprite != gplayControllerSprite)
@@ -1558,7 +1558,7 @@ public partial class LoopHandler : MonoBehaviour {
 				
 				stageSelectScreenTransitionScript.Init(ScreenTransition.START_FADE_IN, 4.0f, 0.7f);	
 				
-				timer3 = 0;
+				stateTimer = 0;
 				loopSubState = UPDATE_STATE;
 			} else if (loopSubState == UPDATE_STATE){		
 				if (stageSelectScreenTransitionScript.state == NONE){
@@ -2003,8 +2003,8 @@ public partial class LoopHandler : MonoBehaviour {
 						if (!adsRemoved) StartCoroutine(ShowBannerAd(true, 0));
 					}
 				
-					timer3 += timeStep;
-					if (timer3 >= 0.25f){
+					stateTimer += timeStep;
+					if (stateTimer >= 0.25f){
 						if (!eInGameLoadingTransform.gameObject.activeSelf)
 							UpdateInLoadingUI();
 					}
@@ -2019,7 +2019,7 @@ public partial class LoopHandler : MonoBehaviour {
 						bgFadeToBlackRenderer.gameObject.SetActive(false);
 						
 						if (stageSelectScreenTransitionScript.state == ScreenTransition.DONE){
-							if (timer3 >= 3.0f){
+							if (stateTimer >= 3.0f){
 								if (!adsRemoved && devicePlatform == PLATFORM_ANDROID) 
 									ShowAnInterstitialAd();
 								if (devicePlatform == PLATFORM_ANDROID)
@@ -2937,7 +2937,7 @@ public partial class LoopHandler : MonoBehaviour {
 				gameoverScreenTransitionScript.Init(ScreenTransition.START_FADE_IN, 4.0f, 0.7f);
 				
 				angleRot1 = 0;
-				timer3 = 0;
+				stateTimer = 0;
 				loopSubState = UPDATE_STATE;
 			} else if (loopSubState == UPDATE_STATE){
 				if (bgFadeToBlackRenderer.color.a < 0.5f){
@@ -3025,8 +3025,8 @@ public partial class LoopHandler : MonoBehaviour {
 							gameoverScreenTransitionScript.Init(ScreenTransition.START_FADE_OUT, 6.0f, 0.0f);
 					}
 
-					timer3 += timeStep;
-					if (timer3 >= 0.25f){
+					stateTimer += timeStep;
+					if (stateTimer >= 0.25f){
 						if (!eInGameLoadingTransform.gameObject.activeSelf)
 							UpdateInLoadingUI();
 					}
@@ -3037,7 +3037,7 @@ public partial class LoopHandler : MonoBehaviour {
 				
 					if (bgFadeToBlackRenderer.color.a >= 1.0f){
 						if (gameoverScreenTransitionScript.state == ScreenTransition.DONE){
-							if (timer3 >= 3.0f){
+							if (stateTimer >= 3.0f){
 								if (!adsRemoved && devicePlatform == PLATFORM_ANDROID) ShowAnInterstitialAd();
 
 								gameoverScreenTransitionScript.Clear();

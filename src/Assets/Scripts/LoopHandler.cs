@@ -80,7 +80,7 @@ public partial class LoopHandler : MonoBehaviour {
 
 	private float timer2;
 
-	private float timer3;
+	private float stateTimer;
 
 	private float angleRot1;
 
