@@ -60,11 +60,11 @@ public class ObjectHandler : MonoBehaviour
 
     public virtual void Start()
     {
-        objectTransform = (Transform)GetComponent(typeof(Transform));
+        objectTransform = GetComponent<Transform>();
         if (objectType != PARTICLE_SMOKE && objectType != DOOR_ENTER && objectType != DOOR_EXIT)
-            objectRenderer = (MeshRenderer)(Renderer)GetComponent(typeof(Renderer));
+            objectRenderer = (MeshRenderer)GetComponent<Renderer>();
         if (objectType == TRAFFIC_LIGHT || objectType == FLASHING_LIGHT)
-            parentRenderer = (MeshRenderer)(Renderer)objectTransform.parent.GetComponent(typeof(Renderer));
+            parentRenderer = (MeshRenderer)objectTransform.parent.GetComponent<Renderer>();
         if (objectType == BASIC_LIGHT) enabled = false;
     }
 
@@ -107,17 +107,17 @@ public class ObjectHandler : MonoBehaviour
         {
             if (objectType == RIVER_FLOW)
             {
-                float num2 = objectRenderer.material.mainTextureOffset.x + deltaTime * 0.35f;
+                float offsetX = objectRenderer.material.mainTextureOffset.x + deltaTime * 0.35f;
                 Vector2 mainTextureOffset = objectRenderer.material.mainTextureOffset;
-                mainTextureOffset.x = num2;
+                mainTextureOffset.x = offsetX;
                 objectRenderer.material.mainTextureOffset = mainTextureOffset;
                 if (!((double)objectRenderer.material.mainTextureOffset.x >= 1.0))
                     return;
 
                 float x = objectRenderer.material.mainTextureOffset.x - 1f;
-                Vector2 vector22 = objectRenderer.material.mainTextureOffset;
-                vector22.x = x;
-                objectRenderer.material.mainTextureOffset = vector22;
+                Vector2 wrappedOffset = objectRenderer.material.mainTextureOffset;
+                wrappedOffset.x = x;
+                objectRenderer.material.mainTextureOffset = wrappedOffset;
             }
             else
             {
@@ -125,60 +125,60 @@ public class ObjectHandler : MonoBehaviour
                 {
                     if (!needDoorEnterAnim)
                         return;
-                    float num5 = doorLeftTransform.position.x + deltaTime * 1.5f;
-                    Vector3 position1 = doorLeftTransform.position;
-                    position1.x = num5;
-                    doorLeftTransform.position = position1;
-                    float num6 = doorRightTransform.position.x - deltaTime * 1.5f;
-                    Vector3 position2 = doorRightTransform.position;
-                    position2.x = num6;
-                    doorRightTransform.position = position2;
+                    float leftX = doorLeftTransform.position.x + deltaTime * 1.5f;
+                    Vector3 leftPos = doorLeftTransform.position;
+                    leftPos.x = leftX;
+                    doorLeftTransform.position = leftPos;
+                    float rightX = doorRightTransform.position.x - deltaTime * 1.5f;
+                    Vector3 rightPos = doorRightTransform.position;
+                    rightPos.x = rightX;
+                    doorRightTransform.position = rightPos;
                     if (!((double)doorLeftTransform.position.x >= 8.0))
                         return;
 
                     needDoorEnterAnim = false;
-                    float num7 = 0.0f;
-                    Vector3 position3 = doorLeftTransform.position;
-                    position3.x = num7;
-                    doorLeftTransform.position = position3;
-                    float num8 = 0.0f;
-                    Vector3 position4 = doorRightTransform.position;
-                    position4.x = num8;
-                    doorRightTransform.position = position4;
+                    float leftStartX = 0.0f;
+                    Vector3 leftStartPos = doorLeftTransform.position;
+                    leftStartPos.x = leftStartX;
+                    doorLeftTransform.position = leftStartPos;
+                    float rightStartX = 0.0f;
+                    Vector3 rightStartPos = doorRightTransform.position;
+                    rightStartPos.x = rightStartX;
+                    doorRightTransform.position = rightStartPos;
                 }
                 else if (objectType == DOOR_EXIT)
                 {
                     if (!needDoorExitAnim)
                         return;
-                    float num9 = doorLeftTransform.position.x + deltaTime * 1.5f;
-                    Vector3 position5 = doorLeftTransform.position;
-                    position5.x = num9;
-                    doorLeftTransform.position = position5;
-                    float num10 = doorRightTransform.position.x - deltaTime * 1.5f;
-                    Vector3 position6 = doorRightTransform.position;
-                    position6.x = num10;
-                    doorRightTransform.position = position6;
+                    float leftX = doorLeftTransform.position.x + deltaTime * 1.5f;
+                    Vector3 leftPos = doorLeftTransform.position;
+                    leftPos.x = leftX;
+                    doorLeftTransform.position = leftPos;
+                    float rightX = doorRightTransform.position.x - deltaTime * 1.5f;
+                    Vector3 rightPos = doorRightTransform.position;
+                    rightPos.x = rightX;
+                    doorRightTransform.position = rightPos;
                     if (!((double)doorLeftTransform.position.x >= 8.0))
                         return;
 
                     needDoorExitAnim = false;
-                    float num11 = 0.0f;
-                    Vector3 position7 = doorLeftTransform.position;
-                    position7.x = num11;
-                    doorLeftTransform.position = position7;
-                    float num12 = 0.0f;
-                    Vector3 position8 = doorRightTransform.position;
-                    position8.x = num12;
-                    doorRightTransform.position = position8;
+                    float leftStartX = 0.0f;
+                    Vector3 leftStartPos = doorLeftTransform.position;
+                    leftStartPos.x = leftStartX;
+                    doorLeftTransform.position = leftStartPos;
+                    float rightStartX = 0.0f;
+                    Vector3 rightStartPos = doorRightTransform.position;
+                    rightStartPos.x = rightStartX;
+                    doorRightTransform.position = rightStartPos;
                 }
                 else
                 {
                     if (objectType != FAKE_WALL || !startFading)
                         return;
-                    float num13 = ((Renderer)objectRenderer).material.color.a - deltaTime;
-                    Color color = ((Renderer)objectRenderer).material.color;
+                    float alpha = objectRenderer.material.color.a - deltaTime;
+                    Color color = objectRenderer.material.color;
 
-                    color.a = num13;
+                    color.a = alpha;
                     objectRenderer.material.color = color;
                 }
             }
@@ -191,29 +191,29 @@ public class ObjectHandler : MonoBehaviour
             return;
         if (StageHandler.envTime == StageHandler.ENV_DAY)
         {
-            ((Renderer)objectRenderer).material.color = new Color(1f, 1f, 0.75f);
-            float num1 = 0.95f;
-            Color color1 = ((Renderer)objectRenderer).material.color;
-            color1.a = num1;
-            ((Renderer)objectRenderer).material.color = color1;
+            objectRenderer.material.color = new Color(1f, 1f, 0.75f);
+            float alpha = 0.95f;
+            Color color = objectRenderer.material.color;
+            color.a = alpha;
+            objectRenderer.material.color = color;
         }
         else if (StageHandler.envTime == StageHandler.ENV_SUNSET)
         {
-            ((Renderer)objectRenderer).material.color = new Color(1f, 0.5f, 0.5f);
-            float num2 = 0.95f;
-            Color color2 = ((Renderer)objectRenderer).material.color;
-            color2.a = num2;
-            ((Renderer)objectRenderer).material.color = color2;
+            objectRenderer.material.color = new Color(1f, 0.5f, 0.5f);
+            float alpha = 0.95f;
+            Color color = objectRenderer.material.color;
+            color.a = alpha;
+            objectRenderer.material.color = color;
         }
         else
         {
             if (StageHandler.envTime != StageHandler.ENV_NIGHT)
                 return;
-            ((Renderer)objectRenderer).material.color = new Color(0.4f, 0.6f, 1f);
-            float num3 = 0.95f;
-            Color color3 = ((Renderer)objectRenderer).material.color;
-            color3.a = num3;
-            ((Renderer)objectRenderer).material.color = color3;
+            objectRenderer.material.color = new Color(0.4f, 0.6f, 1f);
+            float alpha = 0.95f;
+            Color color = objectRenderer.material.color;
+            color.a = alpha;
+            objectRenderer.material.color = color;
         }
     }
 
@@ -222,17 +222,17 @@ public class ObjectHandler : MonoBehaviour
         if (objectType != FAKE_WALL)
             return;
         startFading = false;
-        float num = 0.95f;
-        Color color = ((Renderer)objectRenderer).material.color;
-        color.a = num;
-        ((Renderer)objectRenderer).material.color = color;
+        float alpha = 0.95f;
+        Color color = objectRenderer.material.color;
+        color.a = alpha;
+        objectRenderer.material.color = color;
     }
 
     public virtual void OnTriggerEnter(Collider other)
     {
         if (objectType != FAKE_WALL)
             return;
-        int layer = ((Component)other).gameObject.layer;
+        int layer = other.gameObject.layer;
         if (layer != StageHandler.PLAYER)
             return;
         startFading = true;
