@@ -253,14 +253,14 @@ public class AudioManager : MonoBehaviour
 
 	public static void LoadMenuAssets()
 	{
-		if ((UnityEngine.Object) AudioManager.menuMusicClip == (UnityEngine.Object) null)
+		if (AudioManager.menuMusicClip == null)
 		{
-			float num = (float) UnityEngine.Random.Range(1, 101);
-			if (num <= 33f)
+			float roll = (float) UnityEngine.Random.Range(1, 101);
+			if (roll <= 33f)
 				AudioManager.menuMusicClip = (AudioClip) Resources.Load("Audio/away_we_go_full_loop");
-			else if (num <= 66f)
+			else if (roll <= 66f)
 				AudioManager.menuMusicClip = (AudioClip) Resources.Load("Audio/riding_along_full_loop");
-			else if (num <= 100f)
+			else if (roll <= 100f)
 				AudioManager.menuMusicClip = (AudioClip) Resources.Load("Audio/run_the_course_60_loop");
 		}
 		AudioManager.uiButtonPressedSFX = (AudioClip) Resources.Load("Audio/SFX/ui_button_pressed");
@@ -281,7 +281,7 @@ public class AudioManager : MonoBehaviour
 
 	public static void LoadInGameAssets()
 	{
-		if ((UnityEngine.Object) AudioManager.inGameMusicClip == (UnityEngine.Object) null)
+		if (AudioManager.inGameMusicClip == null)
 			if (StageHandler.raceCup == StageHandler.BEACH_CUP)
 				AudioManager.inGameMusicClip = (AudioClip) Resources.Load("Audio/away_we_go_full_loop");
 			else if (StageHandler.raceCup == StageHandler.MOUNTAIN_CUP)
@@ -459,7 +459,7 @@ public class AudioManager : MonoBehaviour
 	{
 		if (music == AudioManager.MENU_MUSIC)
 		{
-			if ((UnityEngine.Object) AudioManager.aSourceMusic.clip != (UnityEngine.Object) AudioManager.menuMusicClip)
+			if (AudioManager.aSourceMusic.clip != AudioManager.menuMusicClip)
 			{
 				AudioManager.fadeState = AudioManager.MUSIC_FADE_OUT_THEN_PLAY;
 				AudioManager.currentMusic = music;
@@ -471,7 +471,7 @@ public class AudioManager : MonoBehaviour
 			}
 		}
 		else if (music == AudioManager.INGAME_MUSIC)
-			if ((UnityEngine.Object) AudioManager.aSourceMusic.clip != (UnityEngine.Object) AudioManager.inGameMusicClip)
+			if (AudioManager.aSourceMusic.clip != AudioManager.inGameMusicClip)
 			{
 				AudioManager.fadeState = AudioManager.MUSIC_FADE_OUT_THEN_PLAY;
 				AudioManager.currentMusic = music;
