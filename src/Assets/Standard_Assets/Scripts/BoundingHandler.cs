@@ -32,7 +32,7 @@ public class BoundingHandler : MonoBehaviour {
 	}
 	
 	public virtual void Start(){
-		objectTransform = (Transform) GetComponent(typeof(Transform));
+		objectTransform = GetComponent<Transform>();
 		parentTransform = objectTransform.parent;
 	}
 

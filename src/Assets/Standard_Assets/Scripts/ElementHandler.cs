@@ -172,10 +172,10 @@ public class ElementHandler : MonoBehaviour {
 		if(objectTransform != null)
 			return;
 		
-		objectTransform = (Transform) GetComponent(typeof(Transform));
-		objectRigidbody = (Rigidbody) GetComponent(typeof(Rigidbody));
-		objectCollider = (Collider) GetComponent(typeof(Collider));
-		objectAudioSource = (AudioSource) GetComponent(typeof(AudioSource));
+		objectTransform = GetComponent<Transform>();
+		objectRigidbody = GetComponent<Rigidbody>();
+		objectCollider = GetComponent<Collider>();
+		objectAudioSource = GetComponent<AudioSource>();
 		
 		LoadInGameAssets();
 		FreeElement();
