@@ -1,9 +1,6 @@
 using System;
 
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 public partial class LoopHandler : MonoBehaviour
 {

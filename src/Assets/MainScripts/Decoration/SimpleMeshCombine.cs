@@ -20,11 +20,11 @@ public class SimpleMeshCombine : MonoBehaviour
 	
 	public string meshName;
 	
-	public Boolean _advanced;
+	public bool _advanced;
 	
-	public Boolean _savedPrefab;
+	public bool _savedPrefab;
 	
-	public Boolean _generateLightmapUV;
+	public bool _generateLightmapUV;
 	
 	public Material selectedMaterial;
 	
