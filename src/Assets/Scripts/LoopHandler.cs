@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Object = System.Object;
 
 [Serializable]
 public partial class LoopHandler : MonoBehaviour {

@@ -110,7 +110,7 @@ public class ObjectHandler : MonoBehaviour
                 Vector2 mainTextureOffset = objectRenderer.material.mainTextureOffset;
                 mainTextureOffset.x = offsetX;
                 objectRenderer.material.mainTextureOffset = mainTextureOffset;
-                if (!((double)objectRenderer.material.mainTextureOffset.x >= 1.0))
+                if (!(objectRenderer.material.mainTextureOffset.x >= 1.0f))
                     return;
 
                 float x = objectRenderer.material.mainTextureOffset.x - 1f;
@@ -132,7 +132,7 @@ public class ObjectHandler : MonoBehaviour
                     Vector3 rightPos = doorRightTransform.position;
                     rightPos.x = rightX;
                     doorRightTransform.position = rightPos;
-                    if (!((double)doorLeftTransform.position.x >= 8.0))
+                    if (!(doorLeftTransform.position.x >= 8.0f))
                         return;
 
                     needDoorEnterAnim = false;
@@ -157,7 +157,7 @@ public class ObjectHandler : MonoBehaviour
                     Vector3 rightPos = doorRightTransform.position;
                     rightPos.x = rightX;
                     doorRightTransform.position = rightPos;
-                    if (!((double)doorLeftTransform.position.x >= 8.0))
+                    if (!(doorLeftTransform.position.x >= 8.0f))
                         return;
 
                     needDoorExitAnim = false;

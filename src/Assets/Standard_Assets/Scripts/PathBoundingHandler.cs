@@ -14,7 +14,7 @@ public class PathBoundingHandler : MonoBehaviour
 	{
 		isFree = true;
 
-		objectTransform = gameObject.GetComponent(typeof(Transform)) as Transform;
+		objectTransform = gameObject.GetComponent<Transform>();
 	}
 
 	public void FixedUpdate()
