@@ -389,7 +389,7 @@ public class AudioManager : MonoBehaviour
 						AudioManager.aSourceMusic.clip = AudioManager.menuMusicClip;
 					else if (AudioManager.currentMusic == AudioManager.INGAME_MUSIC)
 						AudioManager.aSourceMusic.clip = AudioManager.inGameMusicClip;
-				if (LoopHandler.enableMusic == 1 && !AudioManager.aSourceMusic.isPlaying)
+				if (LoopHandler.enableMusic == LoopHandler.SET_TO_ON && !AudioManager.aSourceMusic.isPlaying)
 					AudioManager.aSourceMusic.Play();
 			}
 		}
@@ -432,7 +432,7 @@ public class AudioManager : MonoBehaviour
 			{
 				AudioManager.aSourceMusic.volume = AudioManager.defaultMusicVolume;
 				AudioManager.fadeState = AudioManager.NONE;
-				if (LoopHandler.enableMusic == 1 && !AudioManager.aSourceMusic.isPlaying)
+				if (LoopHandler.enableMusic == LoopHandler.SET_TO_ON && !AudioManager.aSourceMusic.isPlaying)
 					AudioManager.aSourceMusic.Play();
 			}
 		}
@@ -500,7 +500,7 @@ public class AudioManager : MonoBehaviour
 
 	public static void PlaySoundFX(int sfx)
 	{
-		if (LoopHandler.enableSound == 0)
+		if (LoopHandler.enableSound == LoopHandler.SET_TO_OFF)
 			return;
 		if (sfx == AudioManager.UI_BUTTON_PRESSED)
 			AudioManager.aSourceSounds.PlayOneShot(AudioManager.uiButtonPressedSFX);
